@@ -1,0 +1,83 @@
+using ProjectXEDWeb.Models.Interface;
+using ProjectXEDWeb.Utility.Authentication;
+using ProjectXEDWeb.ViewModels;
+using ProjectXEDWeb.ViewModels.Account;
+using ProjectXEDWeb.ViewModels.Admin;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace ProjectXEDWeb.Models.Test
+{
+    public class TAuthentication : IAuthentication
+    {
+        public UpdateViewModel GetCurrentUser()
+        {
+            ProjectXEDIdentity xidentity = HttpContext.Current.User.Identity as ProjectXEDIdentity;
+            if (xidentity != null &&  xidentity.ID != null)
+            {
+                DataManager dm = new DataManager();
+                UserViewModel user = dm.AdminData.AllUsers().FirstOrDefault(t => t.Email.Equals(xidentity.Email, StringComparison.OrdinalIgnoreCase));
+                if (user != null)
+                {
+                    if (user.Active)
+                        return new UpdateViewModel() { Email = user.Email, FirstName = user.FirstName, LastName = user.LastName, Id = user.Id, PhoneNumber = user.PhoneNumber };
+                    else
+                        throw new Exception("Account not activated!");
+                }
+            }
+            throw new Exception("Unable to identify user");
+        }
+
+        public UserAccountViewModel GetUser(string email)
+        {
+            DataManager dm = new DataManager();
+            return dm.AdminData.AllUsers().FirstOrDefault(t => t.Email == email);
+        }
+
+        public UserAuthenticationViewModel Login(string email, string password)
+        {
+            DataManager dm = new DataManager();
+            UserViewModel user = dm.AdminData.AllUsers().FirstOrDefault(t => t.Email == email);
+            if (user != null)
+            {
+                return new UserAuthenticationViewModel() { ACEMID = user.ACEMID, Email = user.Email, FirstName = user.FirstName, LastName = user.LastName, PhoneNumber = user.PhoneNumber , Id = user.Id};
+            }
+            return null;
+        }
+
+        public void Register(UserRegistrationViewModel viewModel)
+        {
+            DataManager dm = new DataManager();
+            var users = new List<UserViewModel>();
+            UserViewModel user = new UserViewModel()
+            {
+                Id = BaseViewModel.NewId().ToString(),
+                ACEMID = viewModel.ACEMID,
+                Email = viewModel.Email,
+                FirstName = viewModel.FirstName,
+                LastName = viewModel.LastName,
+                PhoneNumber = viewModel.PhoneNumber,
+                Trainee = viewModel.Trainee,
+                Accessor = viewModel.Accessor,
+                SuperAdmin = false,
+                Active = false
+            };
+            if (string.Equals(viewModel.RoleRequested, "Assessor", StringComparison.OrdinalIgnoreCase))
+            {
+                user.Accessor = true;
+            }
+            else if (string.Equals(viewModel.RoleRequested, "Trainee", StringComparison.OrdinalIgnoreCase))
+            {
+                user.Trainee = true;
+            }
+            users.Add(user);
+            dm.AdminData.Add(users);
+        }
+
+        public void Update(UpdateViewModel viewModel)
+        {
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using ProjectXEDWeb.Models.Interface;
+using ProjectXEDWeb.ViewModels;
+using ProjectXEDWeb.ViewModels.Admin;
+using ProjectXEDWeb.ViewModels.WBA;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace ProjectXEDWeb.Models.Test
+{
+  public  class TWBAData : IWBAData
+    {
+        static IList<WBAAssesmentTypeViewModel> _assessmentType;
+
+        static IList<WBAAssessmentViewModel> _assessments;
+
+        public TWBAData()
+        {
+            if (_assessmentType == null)
+            {
+                _assessmentType = new List<WBAAssesmentTypeViewModel>
+                {
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "DOPs" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "Mini_CEX" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "CbD" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift Report" },
+                };
+            }
+
+            if (_assessments == null)
+            {
+                var activeUsers = new DataManager().AdminData.ActiveTrainees();
+
+                var user = activeUsers.FirstOrDefault();
+
+                _assessments = new List<WBAAssessmentViewModel>();
+
+                foreach (var item in _assessmentType)
+                {
+                    for (int x = 0; x < 1; x++)
+                    {
+                        _assessments.Add(new WBAAssessmentViewModel
+                        {
+                            Id = BaseViewModel.NewId().ToString(),
+                            AssessmentType = item,
+                            AssessmentTypeID = item.Id,
+                            AssessmentTypeName = item.TypeName,
+                           StartTime = DateTime.Now.AddDays(1),
+                            EndTime = DateTime.Now.AddDays(1).AddMinutes(30),
+                           Subject = item.TypeName,
+                            TraineeId = user.Id,
+                            Trainee = user,
+                            Notes = "HELLOW WORD"
+                        });
+                    }
+                    return;
+                }
+            }
+        }
+
+        public void Add(WBAAssessmentViewModel wba)
+        {
+            _assessments.Add(wba);
+        }
+
+        public void Add(IList<WBAAssessmentViewModel> wba)
+        {
+            foreach (var item in wba)
+            {
+                _assessments.Add(item);
+            }
+        }
+
+        public IList<WBAAssessmentViewModel> GetTraineeWBA(object traineeId)
+        {
+            return _assessments.Where(t => object.Equals(t.TraineeId,traineeId)).ToList();
+        }
+
+        public IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object AssessorId)
+        {
+            var manager = new DataManager();
+            var traineeUsers = manager.AdminData.ActiveTrainees();
+
+            var assessor = manager.AdminData.ActiveAssessors().Where(t => string.Equals(t.Id, AssessorId.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+
+            var restrictedUsers = traineeUsers.Where(x => x.HospitalList.Any(y => assessor.HospitalList.Any(z => z.Id == y.Id)));
+
+
+            return _assessments.Where(t => restrictedUsers.Any(x => x.Id == t.TraineeId)).ToList();
+
+        }
+
+        public IList< WBAAssessmentViewModel> GetAllTraineeWBA()
+        {
+            return _assessments;
+        }
+
+        public void Update(WBAAssessmentViewModel wba)
+        {
+            if (wba == null)
+                return;
+
+            var existing = _assessments.FirstOrDefault(t => t.Id == wba.Id);
+
+            if(existing != null)
+            {
+                _assessments.Remove(existing);
+                _assessments.Add(wba);
+            }
+        }
+
+        public void Update(IList<WBAAssessmentViewModel> wba)
+        {
+            foreach (var item in wba)
+            {
+                Update(item);
+            }
+        }
+
+        public IList<WBAAssesmentTypeViewModel> GetWBATypes()
+        {
+            return _assessmentType;
+        }
+
+
+        public void Delete(WBAAssessmentViewModel wba)
+        {
+            _assessments.Remove(wba);
+        }
+
+        public void Delete(IList<WBAAssessmentViewModel> wba)
+        {
+            foreach (var item in wba)
+            {
+                Delete(item);
+            }
+        }
+    }
+}
