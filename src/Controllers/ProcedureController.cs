@@ -12,6 +12,7 @@ using Syncfusion.JavaScript.Models;
 using Syncfusion.XlsIO;
 using ProjectXEDWeb.Models;
 using ProjectXEDWeb.Utility;
+using Authentication = ProjectXEDWeb.Utility.Authentication;
 using ProjectXEDWeb.ViewModels.Procedure;
 
 

@@ -5,7 +5,7 @@ using ProjectXEDWeb.Models;
 using DataManager = ProjectXEDWeb.Models.DataManager;
 
 
-namespace ProjectXEDWeb.Controllers
+namespace ProjectXEDWeb.Utility
 {
     public class Utility
     {

@@ -1,4 +1,3 @@
-using Microsoft.AspNet.Identity.EntityFramework;
 using ProjectXEDWeb.Models.Sql.Data;
 using ProjectXEDWeb.Utility.Encryption;
 using ProjectXEDWeb.ViewModels;

@@ -94,7 +94,7 @@ namespace ProjectXEDWeb.Models
         {
             get
             {
-                if (_dataSourc == ProjectXEDDataSource.NULL)
+                if (_dataSourc == ProjectXEDDataSource.None)
                 {
                     string source = ConfigurationManager.AppSettings["ProjectXEDDataSource"];
                     if (source == ProjectXEDDataSource.LocalSQL.ToString())

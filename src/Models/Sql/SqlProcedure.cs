@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ProjectXEDWeb.Models;
-using ProjectXEDWeb.Models.ApplicationEntities;
-using ProjectXEDWeb.Models.Domain;
-using ProjectXEDWeb.Models.Domain.Procedures;
 using ProjectXEDWeb.Models.Interface;
-using ProjectXEDWeb.Security.Authentication;
 using ProjectXEDWeb.ViewModels;
 using ProjectXEDWeb.ViewModels.Procedure;
 

@@ -150,6 +150,11 @@ namespace ProjectXEDWeb.Models.Test
             foreach (HospitalViewModel changedHosp in changed)
             {
                 var existing = ActiveHospitals().FirstOrDefault(t => t.Id == changedHosp.Id);
+                int index = _hospitals.IndexOf(existing);
+                if (index > -1)
+                {
+                    _hospitals[index] = changedHosp;
+                }
             }
         }
 
@@ -182,6 +187,11 @@ namespace ProjectXEDWeb.Models.Test
             foreach (HealthOrganisationViewModel changedHeal in changed)
             {
                 var existing = HealthOrganisations().FirstOrDefault(t => t.Id == changedHeal.Id);
+                int index = _organisations.IndexOf(existing);
+                if (index > -1)
+                {
+                    _organisations[index] = changedHeal;
+                }
             }
         }
 

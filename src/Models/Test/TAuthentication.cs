@@ -78,6 +78,14 @@ namespace ProjectXEDWeb.Models.Test
 
         public void Update(UpdateViewModel viewModel)
         {
+            DataManager dm = new DataManager();
+            foreach (UserViewModel user in dm.AdminData.AllUsers().Where(t => t.Id == viewModel.Id))
+            {
+                user.FirstName = viewModel.FirstName;
+                user.LastName = viewModel.LastName;
+                user.Email = viewModel.Email;
+                user.PhoneNumber = viewModel.PhoneNumber;
+            }
         }
     }
 }

@@ -18,8 +18,7 @@ namespace ProjectXEDWeb.Models.Test
         private static List<ProcedureViewModel> procs;
         /// <summary>
         /// Logbook entries for every trainee, shared by all instances. Add appends to it and Update
-        /// replaces items in place. No member removes entries, so it only grows for the life of the
-        /// process.
+        /// replaces items in place. Delete removes entries that are not approved.
         /// </summary>
         private static List<ProcedureTraineeViewModel> _procsTrainee; 
 
@@ -1040,9 +1039,12 @@ namespace ProjectXEDWeb.Models.Test
             return procs;
         }
 
+        /// <summary>
+        /// Lists the entries whose AssessorID equals the given value.
+        /// </summary>
         public IList<ProcedureTraineeViewModel> ProceduresByAssessor(object assessorId)
         {
-            return null;
+            return _procsTrainee.Where(t => object.Equals(t.AssessorID, assessorId)).ToList();
         }
 
         /// <summary>
@@ -1058,9 +1060,30 @@ namespace ProjectXEDWeb.Models.Test
         }
 
         /// <summary>
+        /// The trainee's entries ordered by procedure category, for export.
+        /// </summary>
+        public IList<ProcedureTraineeViewModel> ProceduresByTraineeForExport(object traineeId)
+        {
+            return ProceduresByTrainee(traineeId).OrderBy(t => t.ProcedureCategory).ToList();
+        }
+
+        public IList<ProcedureTraineeViewModel> ProcedureTraineesAll()
+        {
+            return _procsTrainee.ToList();
+        }
+
+        /// <summary>
+        /// Removes the entries with the given ids; approved entries are kept.
+        /// </summary>
+        public void Delete(List<ProcedureTraineeViewModel> deleted)
+        {
+            _procsTrainee.RemoveAll(t => !t.AssessorApproved && deleted.Any(d => d.Id == t.Id));
+        }
+
+        /// <summary>
         /// Replaces stored entries that have the same Id, after filling in missing Procedure and
-        /// Trainee objects. Entries whose Id is not found are skipped without error and are never
-        /// added.
+        /// Trainee objects. Entries whose Id is not found, or whose stored entry is approved, are
+        /// skipped without error and are never added.
         /// </summary>
         public void Update(List<ProcedureTraineeViewModel> changed)
         {
@@ -1081,7 +1104,7 @@ namespace ProjectXEDWeb.Models.Test
                 var i = _procsTrainee.FindIndex(t => t.Id == task.Id);
                 // An entry that is not found is not filled in and is not stored, although the
                 // lookups below would otherwise have run for it.
-                if (i > -1)
+                if (i > -1 && !_procsTrainee[i].AssessorApproved)
                 {
                     // An object the caller already supplied is kept even if it no longer matches
                     // ProcedureID. Clear Procedure to have it resolved again from the id.

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
 using System.Web;
-using Owin;
 using ProjectXEDWeb.Models.Sql.Data;
 using ProjectXEDWeb.ViewModels.Organisation;
 

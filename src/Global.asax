@@ -1,0 +1,1 @@
+<%@ Application Inherits="ProjectXEDWeb.MvcApplication" Language="C#" %>

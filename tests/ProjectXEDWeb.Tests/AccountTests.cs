@@ -1,0 +1,69 @@
+using System;
+using System.Web.Mvc;
+using ProjectXEDWeb.Controllers;
+using ProjectXEDWeb.Models.Test;
+using ProjectXEDWeb.Utility.Authentication;
+using ProjectXEDWeb.ViewModels.Account;
+using Xunit;
+
+namespace ProjectXEDWeb.Tests
+{
+    public class AccountTests
+    {
+        [Fact]
+        public void MembershipProviderSignsInKnownAccountsOnly()
+        {
+            var provider = new ProjectXEDMembershipProvider();
+
+            Assert.True(provider.ValidateUser(Site.Trainee, "any password"));
+            Assert.False(provider.ValidateUser("nobody@users.example", "any password"));
+        }
+
+        [Fact]
+        public void SuperadminReachesAdminAndTraineeDoesNot()
+        {
+            Assert.True(Authorized(new AdminController().As(Site.Admin)));
+            Assert.False(Authorized(new AdminController().As(Site.Trainee)));
+        }
+
+        [Fact]
+        public void RegisteringAddsTheAccountAndRefusesItsEmailAgain()
+        {
+            var model = new UserRegistrationViewModel { Email = "new." + Guid.NewGuid().ToString("N") + "@users.example", Password = "secret", FirstName = "New", LastName = "Trainee", RoleRequested = "Trainee" };
+
+            ActionResult first = new UserController().As(null).Register(model);
+            var users = new UserController().As(null);
+            ActionResult second = users.Register(model);
+
+            Assert.Equal("RegistrationComplete", ((RedirectToRouteResult)first).RouteValues["action"]);
+            UserAccountViewModel account = new TAuthentication().GetUser(model.Email);
+            Assert.True(account.Trainee);
+            Assert.False(account.Active);
+            Assert.IsType<ViewResult>(second);
+            Assert.NotEmpty(users.ModelState["Email"].Errors);
+        }
+
+        [Fact]
+        public void ManageSavesOnesOwnProfileButNotAnotherAccountsEmail()
+        {
+            var trainee = Site.Account(Site.Trainee);
+            var users = new UserController().As(Site.Trainee);
+
+            ActionResult saved = users.Manage(new UpdateViewModel { Id = trainee.Id, Email = Site.Trainee, FirstName = "Jordy", LastName = "Blake-Smith", PhoneNumber = "0411" });
+            ActionResult refused = users.Manage(new UpdateViewModel { Id = trainee.Id, Email = Site.Admin, FirstName = "Taken" });
+
+            Assert.IsType<RedirectToRouteResult>(saved);
+            Assert.Equal("Jordy Blake-Smith 0411", trainee.FirstName + " " + trainee.LastName + " " + trainee.PhoneNumber);
+            Assert.IsType<ViewResult>(refused);
+            Assert.Equal("Jordy", Site.Account(Site.Trainee).FirstName);
+        }
+
+        private static bool Authorized(AdminController controller)
+        {
+            var descriptor = new ReflectedControllerDescriptor(typeof(AdminController));
+            var context = new AuthorizationContext(controller.ControllerContext, descriptor.FindAction(controller.ControllerContext, "Index"));
+            ((AuthorizeAttribute)Attribute.GetCustomAttribute(typeof(AdminController), typeof(AuthorizeAttribute))).OnAuthorization(context);
+            return context.Result == null;
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProjectXEDWeb.Controllers;
+using ProjectXEDWeb.Models.Test;
+using ProjectXEDWeb.ViewModels;
+using ProjectXEDWeb.ViewModels.Admin;
+using ProjectXEDWeb.ViewModels.Procedure;
+using ProjectXEDWeb.ViewModels.WBA;
+using Syncfusion.JavaScript;
+using Xunit;
+
+namespace ProjectXEDWeb.Tests
+{
+    public class GridTests
+    {
+        [Fact]
+        public void AdminGridFiltersSortsAndPagesButCountsTheWholeList()
+        {
+            var query = new DataManager
+            {
+                Where = new List<WhereFilter>
+                {
+                    new WhereFilter
+                    {
+                        IsComplex = true,
+                        Condition = "or",
+                        Predicates = new List<WhereFilter>
+                        {
+                            new WhereFilter { Field = "Email", Operator = "equal", Value = Site.Admin },
+                            new WhereFilter { Field = "Email", Operator = "equal", Value = Site.Assessor }
+                        }
+                    }
+                },
+                Sorted = new List<Sort> { new Sort { Name = "FirstName", Direction = "descending" } },
+                Skip = 1,
+                Take = 1
+            };
+
+            BatchDataResult grid = Site.Grid(new AdminController().As(Site.Admin).BatchAssessorsDataSource(query));
+
+            Assert.Equal(Site.Admin, Assert.Single(grid.result.Cast<UserViewModel>()).Email);
+            Assert.Equal(new TAdminData().ActiveAssessors().Count, grid.count);
+        }
+
+        [Fact]
+        public void WhereFilterValuesArriveAsTextAndCompareAsThePropertysType()
+        {
+            var query = new DataManager
+            {
+                Where = new List<WhereFilter>
+                {
+                    new WhereFilter { Field = "Trainee", Operator = "equal", Value = "true" },
+                    new WhereFilter { Field = "lastname", Operator = "contains", Value = "USERS", IgnoreCase = true },
+                    new WhereFilter { Field = "FirstName", Operator = "startswith", Value = "Trainee" }
+                }
+            };
+
+            BatchDataResult grid = Site.Grid(new AdminController().As(Site.Admin).BatchInactiveUsersDataSource(query));
+
+            Assert.Equal("test@users.example", Assert.Single(grid.result.Cast<UserViewModel>()).Email);
+        }
+
+        [Fact]
+        public void ProcedureGridSearchesSortsByLabelAndCountsTheMatches()
+        {
+            var query = new DataManager
+            {
+                Search = new List<SearchFilter> { new SearchFilter { Fields = new List<string> { "ProcedureLabel" }, Key = "airway", IgnoreCase = true } },
+                Sorted = new List<Sort> { new Sort { Name = "ProcedureID", Direction = "descending" } }
+            };
+            string[] expected = new TProcedure().ProceduresByTrainee(Site.Account(Site.Trainee).Id)
+                .Where(p => p.ProcedureLabel.IndexOf("airway", StringComparison.OrdinalIgnoreCase) >= 0)
+                .Select(p => p.ProcedureLabel).OrderByDescending(l => l, StringComparer.CurrentCulture).ToArray();
+
+            BatchDataResult grid = Site.Grid(new ProcedureController().As(Site.Trainee).BatchMyProcedureTraineeDataSource(query));
+
+            Assert.NotEmpty(expected);
+            Assert.Equal(expected, grid.result.Cast<ProcedureTraineeViewModel>().Select(p => p.ProcedureLabel));
+            Assert.Equal(expected.Length, grid.count);
+        }
+
+        [Fact]
+        public void TraineeBatchLeavesOtherTraineesRowsAndApprovedRowsAlone()
+        {
+            var data = new TProcedure();
+            string traineeId = Site.Account(Site.Trainee).Id;
+            ProcedureTraineeViewModel open = Entry(traineeId, false), doomed = Entry(traineeId, false),
+                approved = Entry(traineeId, true), others = Entry(Site.Account(Site.Admin).Id, false);
+            data.Add(new List<ProcedureTraineeViewModel> { open, doomed, approved, others });
+
+            new ProcedureController().As(Site.Trainee).BatchMyProcedureTraineeUpdate(
+                new List<ProcedureTraineeViewModel> { Changed(open), Changed(approved), Changed(others) },
+                null,
+                new List<ProcedureTraineeViewModel> { Changed(doomed), Changed(approved), Changed(others) });
+
+            IList<ProcedureTraineeViewModel> stored = data.ProcedureTraineesAll();
+            Assert.Equal("changed", stored.Single(p => p.Id == open.Id).CompletedAtHospitalID);
+            Assert.DoesNotContain(stored, p => p.Id == doomed.Id);
+            Assert.Same(approved, stored.Single(p => p.Id == approved.Id));
+            Assert.Same(others, stored.Single(p => p.Id == others.Id));
+        }
+
+        [Fact]
+        public void AssessorGridListsTheEntriesAssignedToTheAssessor()
+        {
+            string assessorId = Site.Account(Site.Assessor).Id;
+            new ProcedureController().As(Site.Trainee).BatchMyProcedureTraineeUpdate(null,
+                new List<ProcedureTraineeViewModel> { new ProcedureTraineeViewModel { ProcedureID = new TProcedure().Procedures()[3].Id, AssessorID = assessorId } }, null);
+
+            BatchDataResult grid = Site.Grid(new ProcedureController().As(Site.Assessor).BatchAssessorProcedureTraineeDataSource(new DataManager()));
+
+            ProcedureTraineeViewModel[] rows = grid.result.Cast<ProcedureTraineeViewModel>().ToArray();
+            Assert.Contains(rows, p => p.TraineeID == Site.Account(Site.Trainee).Id);
+            Assert.All(rows, p => Assert.Equal(assessorId, p.AssessorID));
+            Assert.Equal(rows.Length, grid.count);
+        }
+
+        [Fact]
+        public void AdminSavesChangedHospitalsAndOrganisations()
+        {
+            var admin = new AdminController().As(Site.Admin);
+            var hospital = new TAdminData().ActiveHospitals()[1];
+            var organisation = new TAdminData().HealthOrganisations()[1];
+
+            admin.BatchHospitalUpdate(new List<ViewModels.Organisation.HospitalViewModel> { new ViewModels.Organisation.HospitalViewModel { Id = hospital.Id, HealthOrganisationID = hospital.HealthOrganisationID, HospitalName = "Renamed Hospital" } }, null, null);
+            admin.BatchOrganisationUpdate(new List<ViewModels.Organisation.HealthOrganisationViewModel> { new ViewModels.Organisation.HealthOrganisationViewModel { Id = organisation.Id, OrganisationName = "Renamed Health" } }, null, null);
+
+            var hospitals = Site.Grid(admin.BatchHospitalDataSource(new DataManager(), hospital.HealthOrganisationID)).result.Cast<ViewModels.Organisation.HospitalViewModel>();
+            var organisations = Site.Grid(admin.BatchOrganisationDataSource(new DataManager())).result.Cast<ViewModels.Organisation.HealthOrganisationViewModel>();
+            Assert.Equal("Renamed Hospital", hospitals.Single(h => h.Id == hospital.Id).HospitalName);
+            Assert.Equal("Renamed Health", organisations.Single(o => o.Id == organisation.Id).OrganisationName);
+        }
+
+        [Fact]
+        public void TraineeBooksChangesAndRemovesAnAssessmentThroughBatch()
+        {
+            var wba = new WBAController().As(Site.Trainee);
+            WBAAssesmentTypeViewModel type = new TWBAData().GetWBATypes()[1];
+            var start = new DateTime(2026, 12, 20, 9, 0, 0);
+
+            wba.Batch(new EditParams { Action = "insert", Value = new WBAAssessmentViewModel { Subject = "Booked", AssessmentTypeID = type.Id, AssessmentTypeName = type.TypeName, StartTime = start, EndTime = start.AddHours(1) } });
+            WBAAssessmentViewModel booked = Site.Rows<WBAAssessmentViewModel>(wba.GetData()).Single(a => a.Subject == "Booked");
+            wba.Batch(new EditParams { Action = "update", Value = new WBAAssessmentViewModel { Id = booked.Id, Subject = "Moved", AssessmentTypeID = type.Id, StartTime = start.AddDays(1), EndTime = start.AddDays(1) } });
+            WBAAssessmentViewModel moved = Site.Rows<WBAAssessmentViewModel>(wba.GetData()).Single(a => a.Id == booked.Id);
+            wba.Batch(new EditParams { Action = "remove", Key = booked.Id });
+
+            Assert.Equal(Site.Account(Site.Trainee).Id, booked.TraineeId);
+            Assert.Equal("Moved", moved.Subject);
+            Assert.Equal(start.AddDays(1), moved.StartTime);
+            Assert.DoesNotContain(Site.Rows<WBAAssessmentViewModel>(wba.GetData()), a => a.Id == booked.Id);
+        }
+
+        [Fact]
+        public void AssessorSeesTheAssessmentsOfTraineesAtTheirHospitals()
+        {
+            var rows = Site.Grid(new WBAController().As(Site.Assessor).BatchTraineesDataSource(new DataManager())).result.Cast<WBAAssessmentViewModel>().ToArray();
+
+            Assert.NotEmpty(rows);
+            Assert.Equal(new TWBAData().GetTraineeWBA(Site.Account(Site.Trainee).Id).Select(a => a.Id), rows.Select(a => a.Id));
+        }
+
+        private static ProcedureTraineeViewModel Entry(string traineeId, bool approved)
+        {
+            return new ProcedureTraineeViewModel { Id = BaseViewModel.NewId(), ProcedureID = new TProcedure().Procedures()[5].Id, TraineeID = traineeId, AssessorApproved = approved };
+        }
+
+        private static ProcedureTraineeViewModel Changed(ProcedureTraineeViewModel entry)
+        {
+            return new ProcedureTraineeViewModel { Id = entry.Id, ProcedureID = entry.ProcedureID, TraineeID = entry.TraineeID, CompletedAtHospitalID = "changed" };
+        }
+    }
+}
