@@ -58,12 +58,17 @@ namespace Syncfusion.JavaScript.DataSources
         }
 
         /// <summary>
-        /// The value of a public property, found by name ignoring case; null when there is none.
+        /// The value of a public property, found by name ignoring case, or of a path such as
+        /// "Trainee.LastName"; null where there is none.
         /// </summary>
         internal static object Value(object item, string name)
         {
-            PropertyInfo property = item == null || name == null ? null : item.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            return property == null ? null : property.GetValue(item, null);
+            foreach (string part in (name ?? string.Empty).Split('.'))
+            {
+                PropertyInfo property = item == null ? null : item.GetType().GetProperty(part, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                item = property == null ? null : property.GetValue(item, null);
+            }
+            return item;
         }
 
         private static bool Matches(object item, WhereFilter filter)
