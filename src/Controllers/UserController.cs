@@ -180,6 +180,11 @@ namespace ProjectXEDWeb.Controllers
                     try
                     {
                         dataManager.Authentication.Update(model);
+                        // A new email is the name the user now signs in under.
+                        if (model.Email != HttpContext.User.Identity.Name)
+                        {
+                            FormsAuthentication.SetAuthCookie(model.Email, false);
+                        }
 
                         // Send the user to the thank you page
                         TempData["newReg"] = model;

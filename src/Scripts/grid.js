@@ -4,7 +4,7 @@
 // ({action: "insert" | "update" | "remove", value | key}) to options.editParams.
 // Columns: {field, headerText, type: "bool" | "date" | "datetime", readOnly, dataSource,
 // foreignKeyField, foreignKeyValue, multiple, select: the name of a function(row, item)}.
-// pageSize: rows a page (10); 0 shows every row.
+// pageSize: rows a page (10); 0 shows every row. deletable: editable rows can be ticked for deletion.
 function Grid(element, options) {
     var o = options, key = o.key || "Id", size = o.pageSize === undefined ? 10 : o.pageSize;
     var state = { page: 0, sorted: [], where: null, search: null, rows: [], count: 0 };
@@ -100,7 +100,7 @@ function Grid(element, options) {
                 grid.load();
             };
         });
-        if (o.editable) add(head, "th", null, "Delete");
+        if (o.deletable) add(head, "th", null, "Delete");
         edits.added.concat(state.rows).forEach(function (row) {
             var tr = add(table, "tr");
             o.columns.forEach(function (column) {
@@ -108,7 +108,7 @@ function Grid(element, options) {
                 if (o.editable && !column.readOnly) editor(cell, row, column);
                 else cell.textContent = column.type == "bool" ? (get(row, column.field) ? "Yes" : "No") : text(column, get(row, column.field));
             });
-            if (o.editable) {
+            if (o.deletable) {
                 var remove = add(add(tr, "td"), "input");
                 remove.type = "checkbox";
                 remove.checked = !!edits.deleted[row[key]];

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Web.Mvc;
+using System.Web.Security;
 using ProjectXEDWeb.Controllers;
 using ProjectXEDWeb.Models.Test;
 using ProjectXEDWeb.Utility.Authentication;
 using ProjectXEDWeb.ViewModels.Account;
+using ProjectXEDWeb.ViewModels.Admin;
 using Xunit;
 
 namespace ProjectXEDWeb.Tests
@@ -56,6 +60,42 @@ namespace ProjectXEDWeb.Tests
             Assert.Equal("Jordy Blake-Smith 0411", trainee.FirstName + " " + trainee.LastName + " " + trainee.PhoneNumber);
             Assert.IsType<ViewResult>(refused);
             Assert.Equal("Jordy", Site.Account(Site.Trainee).FirstName);
+        }
+
+        [Fact]
+        public void ActivatedRegistrationLeavesTheInactiveListAndCountsOnce()
+        {
+            var model = new UserRegistrationViewModel { Email = "new." + Guid.NewGuid().ToString("N") + "@users.example", Password = "secret", FirstName = "New", LastName = "Trainee", RoleRequested = "Trainee" };
+            int trainees = ChartedTrainees();
+
+            new UserController().As(null).Register(model);
+            UserViewModel registered = Assert.Single(new TAdminData().InactiveUsers(), u => u.Email == model.Email);
+            Assert.DoesNotContain(new TAdminData().ActiveTrainees(), u => u.Email == model.Email);
+            new AdminController().As(Site.Admin).BatchUsersUpdate(new List<UserViewModel> { new UserViewModel { Id = registered.Id, Email = model.Email, FirstName = "New", LastName = "Trainee", Trainee = true, Active = true } }, null, null);
+
+            Assert.DoesNotContain(new TAdminData().InactiveUsers(), u => u.Email == model.Email);
+            Assert.Single(new TAdminData().ActiveTrainees(), u => u.Email == model.Email);
+            Assert.Equal(trainees + 1, ChartedTrainees());
+        }
+
+        [Fact]
+        public void ChangingOnesEmailSignsInUnderTheNewEmail()
+        {
+            string email = "old." + Guid.NewGuid().ToString("N") + "@users.example", changed = "new." + email;
+            new TAdminData().Add(new List<UserViewModel> { new UserViewModel { Email = email, FirstName = "Old", Trainee = true, Active = true } });
+            var users = new UserController().As(email);
+
+            users.Manage(new UpdateViewModel { Id = Site.Account(email).Id, Email = changed, FirstName = "Old" });
+            string signedIn = FormsAuthentication.Decrypt(users.Response.Cookies[FormsAuthentication.FormsCookieName].Value).Name;
+
+            Assert.Equal(changed, signedIn);
+            Assert.Equal(changed, ((UpdateViewModel)((ViewResult)new UserController().As(signedIn).Manage()).Model).Email);
+        }
+
+        private static int ChartedTrainees()
+        {
+            var points = (List<ChartColumnData>)ProjectXEDChartData.UserTypeChartProperties().Series[0].DataSource;
+            return (int)points[0].yName;
         }
 
         private static bool Authorized(AdminController controller)

@@ -160,6 +160,28 @@ namespace ProjectXEDWeb.Tests
             Assert.Equal(new TWBAData().GetTraineeWBA(Site.Account(Site.Trainee).Id).Select(a => a.Id), rows.Select(a => a.Id));
         }
 
+        [Fact]
+        public void NewEntriesShowTheirTraineeAssessorAndHospital()
+        {
+            var assessor = Site.Account(Site.Assessor);
+            var hospital = new TAdminData().ActiveHospitals()[3];
+            var procedures = new ProcedureController().As(Site.Trainee);
+            string procedure = new TProcedure().Procedures()[7].Id;
+            var added = new ProcedureTraineeViewModel { ProcedureID = procedure, AssessorID = assessor.Id, CompletedAtHospitalID = hospital.Id };
+            var changed = new ProcedureTraineeViewModel { ProcedureID = procedure };
+            new WBAController().As(Site.Trainee).Batch(new EditParams { Action = "insert", Value = new WBAAssessmentViewModel { Subject = "Named", StartTime = DateTime.Today, EndTime = DateTime.Today } });
+            procedures.BatchMyProcedureTraineeUpdate(null, new List<ProcedureTraineeViewModel> { added, changed }, null);
+            procedures.BatchMyProcedureTraineeUpdate(new List<ProcedureTraineeViewModel> { new ProcedureTraineeViewModel { Id = changed.Id, ProcedureID = procedure, TraineeID = changed.TraineeID, AssessorID = assessor.Id, CompletedAtHospitalID = hospital.Id } }, null, null);
+
+            var booked = Site.Grid(new WBAController().As(Site.Assessor).BatchTraineesDataSource(new DataManager())).result.Cast<WBAAssessmentViewModel>().Single(a => a.Subject == "Named");
+            var search = new DataManager { Search = new List<SearchFilter> { new SearchFilter { Fields = new List<string> { "AssessorName", "HospitalName" }, Key = hospital.HospitalName } } };
+            var found = Site.Grid(procedures.BatchMyProcedureTraineeDataSource(search)).result.Cast<ProcedureTraineeViewModel>();
+
+            Assert.Equal(Site.Account(Site.Trainee).LastName, booked.Trainee.LastName);
+            Assert.Equal(new[] { added.Id, changed.Id }, found.Select(p => p.Id));
+            Assert.All(found, p => Assert.Equal(assessor.FirstName + " " + assessor.LastName, p.AssessorName));
+        }
+
         private static ProcedureTraineeViewModel Entry(string traineeId, bool approved)
         {
             return new ProcedureTraineeViewModel { Id = BaseViewModel.NewId(), ProcedureID = new TProcedure().Procedures()[5].Id, TraineeID = traineeId, AssessorApproved = approved };

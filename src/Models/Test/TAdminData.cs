@@ -46,7 +46,7 @@ namespace ProjectXEDWeb.Models.Test
 
         public IList<UserViewModel> ActiveAssessors()
         {
-            return _activeAssessors;
+            return AllUsers().Where(t => t.Accessor && t.Active).ToList();
         }
 
         public IList<UserViewModel> ActiveAssessors(string healthOrdId)
@@ -56,7 +56,7 @@ namespace ProjectXEDWeb.Models.Test
 
         public IList<UserViewModel> ActiveTrainees()
         {
-            return _activeTrainees;
+            return AllUsers().Where(t => t.Trainee && t.Active).ToList();
         }
 
         public void Add(List<UserViewModel> added)
@@ -81,16 +81,18 @@ namespace ProjectXEDWeb.Models.Test
 
         public IList<UserViewModel> InactiveUsers()
         {
-            return _inactiveUsers;
+            return AllUsers().Where(t => !t.Active).ToList();
         }
 
         public IList<UserViewModel> AllUsers()
         {
             List<UserViewModel> users = new List<UserViewModel>();
-            users.AddRange(_inactiveUsers);
             users.AddRange(_activeAssessors);
             users.AddRange(_activeTrainees);
-            return users;
+            users.AddRange(_inactiveUsers);
+            // An account can stand in more than one list; each is given once, and in each role
+            // the seeded accounts come first.
+            return users.GroupBy(t => t.Id).Select(t => t.First()).ToList();
         }
 
         public void Update(List<UserViewModel> changed)

@@ -983,14 +983,14 @@ namespace ProjectXEDWeb.Models.Test
         }
 
         /// <summary>
-        /// Appends new logbook entries after filling in missing Procedure and Trainee objects from
-        /// their ids. The caller's objects are changed in place and then stored by reference, so
+        /// Appends new logbook entries after filling in missing Procedure, Trainee, Assessor and
+        /// CompletedAtHospital objects from their ids. The caller's objects are changed in place and then stored by reference, so
         /// later edits by the caller also change the stored entries.
         /// </summary>
         public void Add(List<ProcedureTraineeViewModel> added)
         {
             // A new DataManager is built for each call, so the lookups below see the current
-            // procedure catalogue and the current active trainee set.
+            // procedure catalogue and the current active trainees, assessors and hospitals.
             var dataManager = new DataManager();
             // The lookup goes through DataManager rather than reading procs directly. An id that
             // is not in what that call returns leaves Procedure null.
@@ -998,6 +998,8 @@ namespace ProjectXEDWeb.Models.Test
             // Only active trainees are searched. An entry whose TraineeID belongs to an inactive
             // or unknown trainee is still added, but with Trainee left null.
             var trainees = dataManager.AdminData.ActiveTrainees();
+            var assessors = dataManager.AdminData.ActiveAssessors();
+            var hospitals = dataManager.AdminData.ActiveHospitals();
 
             // An empty list passes straight through and adds nothing. A null list would fail here,
             // before anything is appended.
@@ -1020,6 +1022,18 @@ namespace ProjectXEDWeb.Models.Test
                     // which is not necessarily value equality.
                     procedureTraineeViewModel.Trainee =
                         trainees.FirstOrDefault(t => t.Id == procedureTraineeViewModel.TraineeID);
+                }
+                // Assessor and CompletedAtHospital follow the same rule, from the active assessors
+                // and the active hospitals.
+                if (procedureTraineeViewModel.Assessor == null && procedureTraineeViewModel.AssessorID != null)
+                {
+                    procedureTraineeViewModel.Assessor =
+                        assessors.FirstOrDefault(t => t.Id == procedureTraineeViewModel.AssessorID);
+                }
+                if (procedureTraineeViewModel.CompletedAtHospital == null && procedureTraineeViewModel.CompletedAtHospitalID != null)
+                {
+                    procedureTraineeViewModel.CompletedAtHospital =
+                        hospitals.FirstOrDefault(t => t.Id == procedureTraineeViewModel.CompletedAtHospitalID);
                 }
             }
             // Entries are added after all of them have been filled in, in the order given. There
@@ -1081,19 +1095,21 @@ namespace ProjectXEDWeb.Models.Test
         }
 
         /// <summary>
-        /// Replaces stored entries that have the same Id, after filling in missing Procedure and
-        /// Trainee objects. Entries whose Id is not found, or whose stored entry is approved, are
+        /// Replaces stored entries that have the same Id, after filling in missing Procedure,
+        /// Trainee, Assessor and CompletedAtHospital objects. Entries whose Id is not found, or whose stored entry is approved, are
         /// skipped without error and are never added.
         /// </summary>
         public void Update(List<ProcedureTraineeViewModel> changed)
         {
             // A new DataManager is built per call, so the lookups see the current catalogue and
-            // the current active trainees.
+            // the current active trainees, assessors and hospitals.
             var dataManager = new DataManager();
             var procedures = dataManager.ProcedureData.Procedures();
             // As in Add, only active trainees can be resolved from TraineeID. Any other id leaves
             // Trainee null on the replacement.
             var trainees = dataManager.AdminData.ActiveTrainees();
+            var assessors = dataManager.AdminData.ActiveAssessors();
+            var hospitals = dataManager.AdminData.ActiveHospitals();
 
             // Items are processed in order. If the same Id appears twice in changed, the later
             // item overwrites the earlier one.
@@ -1116,6 +1132,15 @@ namespace ProjectXEDWeb.Models.Test
                     if (task.Trainee == null && task.TraineeID != null)
                     {
                         task.Trainee = trainees.FirstOrDefault(t => t.Id == task.TraineeID);
+                    }
+                    // And Assessor and CompletedAtHospital likewise.
+                    if (task.Assessor == null && task.AssessorID != null)
+                    {
+                        task.Assessor = assessors.FirstOrDefault(t => t.Id == task.AssessorID);
+                    }
+                    if (task.CompletedAtHospital == null && task.CompletedAtHospitalID != null)
+                    {
+                        task.CompletedAtHospital = hospitals.FirstOrDefault(t => t.Id == task.CompletedAtHospitalID);
                     }
                     // The whole stored object is replaced by the incoming one, not merged. Any
                     // field the caller left unset is lost, and the caller's object becomes the

@@ -61,6 +61,10 @@ namespace ProjectXEDWeb.Models.Test
 
         public void Add(WBAAssessmentViewModel wba)
         {
+            if (wba.Trainee == null && wba.TraineeId != null)
+            {
+                wba.Trainee = new DataManager().AdminData.ActiveTrainees().FirstOrDefault(t => t.Id == wba.TraineeId);
+            }
             _assessments.Add(wba);
         }
 
@@ -68,7 +72,7 @@ namespace ProjectXEDWeb.Models.Test
         {
             foreach (var item in wba)
             {
-                _assessments.Add(item);
+                Add(item);
             }
         }
 
