@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ProjectXEDWeb.Models.Interface;
+using ProjectXEDWeb.ViewModels.Admin;
+using ProjectXEDWeb.ViewModels.Organisation;
 using ProjectXEDWeb.ViewModels.Procedure;
 using static ProjectXEDWeb.ViewModels.BaseViewModel;
 
@@ -984,8 +986,9 @@ namespace ProjectXEDWeb.Models.Test
 
         /// <summary>
         /// Appends new logbook entries after filling in missing Procedure, Trainee, Assessor and
-        /// CompletedAtHospital objects from their ids. The caller's objects are changed in place and then stored by reference, so
-        /// later edits by the caller also change the stored entries.
+        /// CompletedAtHospital objects from their ids. The caller's objects are changed in place
+        /// and then stored by reference, so later edits by the caller also change the stored
+        /// entries.
         /// </summary>
         public void Add(List<ProcedureTraineeViewModel> added)
         {
@@ -1023,18 +1026,7 @@ namespace ProjectXEDWeb.Models.Test
                     procedureTraineeViewModel.Trainee =
                         trainees.FirstOrDefault(t => t.Id == procedureTraineeViewModel.TraineeID);
                 }
-                // Assessor and CompletedAtHospital follow the same rule, from the active assessors
-                // and the active hospitals.
-                if (procedureTraineeViewModel.Assessor == null && procedureTraineeViewModel.AssessorID != null)
-                {
-                    procedureTraineeViewModel.Assessor =
-                        assessors.FirstOrDefault(t => t.Id == procedureTraineeViewModel.AssessorID);
-                }
-                if (procedureTraineeViewModel.CompletedAtHospital == null && procedureTraineeViewModel.CompletedAtHospitalID != null)
-                {
-                    procedureTraineeViewModel.CompletedAtHospital =
-                        hospitals.FirstOrDefault(t => t.Id == procedureTraineeViewModel.CompletedAtHospitalID);
-                }
+                FillAssessorAndHospital(procedureTraineeViewModel, assessors, hospitals);
             }
             // Entries are added after all of them have been filled in, in the order given. There
             // is no check for an Id already in the list, so adding an entry twice stores two items
@@ -1096,8 +1088,8 @@ namespace ProjectXEDWeb.Models.Test
 
         /// <summary>
         /// Replaces stored entries that have the same Id, after filling in missing Procedure,
-        /// Trainee, Assessor and CompletedAtHospital objects. Entries whose Id is not found, or whose stored entry is approved, are
-        /// skipped without error and are never added.
+        /// Trainee, Assessor and CompletedAtHospital objects. Entries whose Id is not found, or
+        /// whose stored entry is approved, are skipped without error and are never added.
         /// </summary>
         public void Update(List<ProcedureTraineeViewModel> changed)
         {
@@ -1133,20 +1125,28 @@ namespace ProjectXEDWeb.Models.Test
                     {
                         task.Trainee = trainees.FirstOrDefault(t => t.Id == task.TraineeID);
                     }
-                    // And Assessor and CompletedAtHospital likewise.
-                    if (task.Assessor == null && task.AssessorID != null)
-                    {
-                        task.Assessor = assessors.FirstOrDefault(t => t.Id == task.AssessorID);
-                    }
-                    if (task.CompletedAtHospital == null && task.CompletedAtHospitalID != null)
-                    {
-                        task.CompletedAtHospital = hospitals.FirstOrDefault(t => t.Id == task.CompletedAtHospitalID);
-                    }
+                    FillAssessorAndHospital(task, assessors, hospitals);
                     // The whole stored object is replaced by the incoming one, not merged. Any
                     // field the caller left unset is lost, and the caller's object becomes the
                     // stored entry by reference.
                     _procsTrainee[i] = task;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Fills a missing Assessor from AssessorID and a missing CompletedAtHospital from
+        /// CompletedAtHospitalID, by the same rule as Procedure and Trainee: a supplied object wins.
+        /// </summary>
+        private static void FillAssessorAndHospital(ProcedureTraineeViewModel entry, IList<UserViewModel> assessors, IList<HospitalViewModel> hospitals)
+        {
+            if (entry.Assessor == null && entry.AssessorID != null)
+            {
+                entry.Assessor = assessors.FirstOrDefault(t => t.Id == entry.AssessorID);
+            }
+            if (entry.CompletedAtHospital == null && entry.CompletedAtHospitalID != null)
+            {
+                entry.CompletedAtHospital = hospitals.FirstOrDefault(t => t.Id == entry.CompletedAtHospitalID);
             }
         }
     }

@@ -61,18 +61,19 @@ namespace ProjectXEDWeb.Models.Test
 
         public void Add(WBAAssessmentViewModel wba)
         {
-            if (wba.Trainee == null && wba.TraineeId != null)
-            {
-                wba.Trainee = new DataManager().AdminData.ActiveTrainees().FirstOrDefault(t => t.Id == wba.TraineeId);
-            }
-            _assessments.Add(wba);
+            Add(new List<WBAAssessmentViewModel> { wba });
         }
 
         public void Add(IList<WBAAssessmentViewModel> wba)
         {
+            var trainees = new DataManager().AdminData.ActiveTrainees();
             foreach (var item in wba)
             {
-                Add(item);
+                if (item.Trainee == null && item.TraineeId != null)
+                {
+                    item.Trainee = trainees.FirstOrDefault(t => t.Id == item.TraineeId);
+                }
+                _assessments.Add(item);
             }
         }
 
