@@ -226,6 +226,7 @@ namespace ProjectXEDWeb.Controllers
             if (dm.Where != null)
             {
                 bcdataSource = operation.PerformWhereFilter(bcdataSource, dm.Where, String.Empty);
+                dataSourceCount = bcdataSource.Cast<object>().Count();
             }
             if (dm.Sorted != null)
             {
@@ -240,8 +241,8 @@ namespace ProjectXEDWeb.Controllers
                 bcdataSource = operation.PerformTake(bcdataSource, dm.Take);
             }
             datas.result = bcdataSource;
-            // The count is the caller's unfiltered total, not the size of the filtered page. With
-            // 120 users and a filter matching 10, count stays 120.
+            // The count is the number of rows the filter matched, before paging. With 120 users
+            // and a filter matching 10, count is 10.
             datas.count = dataSourceCount;
 
             return Json(datas, JsonRequestBehavior.AllowGet);

@@ -50,7 +50,7 @@ namespace ProjectXEDWeb.Controllers
             var data = db.ProcedureData.ProcedureTraineesAll();
 
             DataResult dr = new DataResult();
-            dr.result = data.Skip(dm.Skip).Take(dm.Take);
+            dr.result = dm.Take != 0 ? data.Skip(dm.Skip).Take(dm.Take) : data.Skip(dm.Skip);
             dr.count = data.Count();
 
 

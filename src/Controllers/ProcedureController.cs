@@ -28,6 +28,7 @@ namespace ProjectXEDWeb.Controllers
             ViewBag.procedureDataSource = dataManager.ProcedureData.Procedures();
             ViewBag.hospitalDataSource = dataManager.AdminData.ActiveHospitals();
             ViewBag.assessorDataSource = dataManager.AdminData.ActiveAssessors();
+            ViewBag.traineeDataSource = dataManager.AdminData.ActiveTrainees();
 
             return View();
         }
@@ -69,7 +70,7 @@ namespace ProjectXEDWeb.Controllers
         {
             var dataManager = new Models.DataManager();
             IList<ProcedureTraineeViewModel> dataSource = dataManager.ProcedureData.ProceduresByTrainee(Authentication.CurrentUser.GetCurrentUserId(HttpContext));
-            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource);
+            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource, true);
         }
 
         /// <summary>
@@ -79,7 +80,7 @@ namespace ProjectXEDWeb.Controllers
         {
             var dataManager = new Models.DataManager();
             IList<ProcedureTraineeViewModel> dataSource = dataManager.ProcedureData.ProceduresByAssessor(Authentication.CurrentUser.GetCurrentUserId(HttpContext));
-            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource);
+            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource, false);
         }
 
         /// <summary>
@@ -89,13 +90,14 @@ namespace ProjectXEDWeb.Controllers
         {
             var dataManager = new Models.DataManager();
             IList<ProcedureTraineeViewModel> dataSource = dataManager.ProcedureData.ProcedureTraineesAll();
-            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource);
+            return BatchProcedureTraineeUpdate(changed, added, deleted, dataSource, false);
         }
 
         /// <summary>
-        /// The Batch process to allow the datagrid to update, delete or add procedures.
+        /// The Batch process to allow the datagrid to update, delete or add procedures. Added
+        /// procedures are the current user's own where ownEntries is set or no trainee is given.
         /// </summary>
-        private ActionResult BatchProcedureTraineeUpdate(List<ProcedureTraineeViewModel> changed, List<ProcedureTraineeViewModel> added, List<ProcedureTraineeViewModel> deleted, IList<ProcedureTraineeViewModel> data)
+        private ActionResult BatchProcedureTraineeUpdate(List<ProcedureTraineeViewModel> changed, List<ProcedureTraineeViewModel> added, List<ProcedureTraineeViewModel> deleted, IList<ProcedureTraineeViewModel> data, bool ownEntries)
         {
             var dataManager = new Models.DataManager();
             var availableIds = new HashSet<string>(data.Select(d => d.Id));
@@ -117,7 +119,8 @@ namespace ProjectXEDWeb.Controllers
                 foreach (var item in added)
                 {
                     item.Id = ViewModels.BaseViewModel.NewId().ToString();
-                    item.TraineeID = Authentication.CurrentUser.GetCurrentUserId(HttpContext).ToString();
+                    if (ownEntries || string.IsNullOrEmpty(item.TraineeID))
+                        item.TraineeID = Authentication.CurrentUser.GetCurrentUserId(HttpContext).ToString();
                 }
                 dataManager.ProcedureData.Add(added);
             }

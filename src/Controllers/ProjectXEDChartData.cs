@@ -63,7 +63,7 @@ namespace ProjectXEDWeb.Controllers
 
         private static void SortandAddTime(List<ChartColumnData> chartColumnData)
         {
-            chartColumnData.OrderBy(t => t.xName);
+            chartColumnData.Sort((a, b) => Comparer<object>.Default.Compare(a.xName, b.xName));
             var startDate = chartColumnData.FirstOrDefault();
             var endDate = chartColumnData.LastOrDefault();
 
@@ -71,7 +71,7 @@ namespace ProjectXEDWeb.Controllers
             {
                 DateTime currentDate = (DateTime)startDate.xName;
 
-                while (currentDate != (DateTime)endDate.xName)
+                while (currentDate.AddMonths(1) <= (DateTime)endDate.xName)
                 {
                     currentDate = currentDate.AddMonths(1);
                     if (!chartColumnData.Exists(t => (DateTime)t.xName == currentDate))

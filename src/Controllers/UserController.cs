@@ -116,6 +116,7 @@ namespace ProjectXEDWeb.Controllers
                 if (Membership.ValidateUser(model.Email, model.Password))
                 {
                     FormsAuthentication.RedirectFromLoginPage(model.Email, model.RememberMe);
+                    return new EmptyResult();
                 }
                 ModelState.AddModelError("", @"Incorrect username and/or password");
             }
@@ -125,10 +126,7 @@ namespace ProjectXEDWeb.Controllers
             }
             catch (Exception ex)
             {
-                if (ex.InnerException != null)
-                {
-                    ModelState.AddModelError("", ex.InnerException.Message);
-                }
+                ModelState.AddModelError("", (ex.InnerException ?? ex).Message);
             }
             return View(model);
         }
@@ -163,6 +161,7 @@ namespace ProjectXEDWeb.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Manage(UpdateViewModel model)
         {
             if (ModelState.IsValid)

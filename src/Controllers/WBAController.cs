@@ -79,7 +79,7 @@ namespace ProjectXEDWeb.Controllers
             //Inserting Item to EF Data Model                
             if (Param.Action == "insert" || (Param.Action == "batch" && Param.Added != null))
             {
-                WBAAssessmentViewModel value = Param.Action == "insert" ? Param.Value as WBAAssessmentViewModel : Param.Added.First();
+                IList<WBAAssessmentViewModel> value = Param.Action == "insert" ? new List<WBAAssessmentViewModel> { Param.Value } : Param.Added;
                 AddWBA(manager, value);
             }
 
@@ -104,7 +104,7 @@ namespace ProjectXEDWeb.Controllers
             // Updating Item to EF Data Model
             if ((Param.Action == "batch" && Param.Changed != null) || Param.Action == "update")
             {
-                WBAAssessmentViewModel value = Param.Action == "update" ? Param.Value as WBAAssessmentViewModel : Param.Changed.First();
+                IList<WBAAssessmentViewModel> value = Param.Action == "update" ? new List<WBAAssessmentViewModel> { Param.Value } : Param.Changed;
                 UpdateWBA(manager, value);
             }
 
@@ -266,14 +266,21 @@ namespace ProjectXEDWeb.Controllers
         public ActionResult BatchUsersUpdate(List<WBAAssessmentViewModel> changed, List<WBAAssessmentViewModel> added, List<WBAAssessmentViewModel> deleted)
         {
             var dataManager = new ProjectXEDWeb.Models.DataManager();
+            // Admins write any assessment, assessors those of the trainees at their hospitals,
+            // others none.
+            bool admin = CurrentUser.IsAdmin(HttpContext);
+            IList<WBAAssessmentViewModel> reviewed = admin ? dataManager.WBAData.GetAllTraineeWBA()
+                : CurrentUser.IsAssessor(HttpContext) ? dataManager.WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext)) : new List<WBAAssessmentViewModel>();
             //Insertion and updation of items in EF DataModel
             if (changed != null)
             {
-                dataManager.WBAData.Update(changed);
+                dataManager.WBAData.Update(changed.Where(c => c != null && reviewed.Any(r => r.Id == c.Id)).ToList());
             }
 
             if (added != null)
             {
+                added = added.Where(a => a != null && (admin || reviewed.Any(r => r.TraineeId == a.TraineeId))).ToList();
+                added.ForEach(a => a.Id = ViewModels.BaseViewModel.NewId().ToString());
                 dataManager.WBAData.Add(added);
             }
 

@@ -48,7 +48,7 @@ namespace ProjectXEDWeb.Tests
         }
 
         [Fact]
-        public void ManageSavesOnesOwnProfileButNotAnotherAccountsEmail()
+        public void ManageSavesOnesOwnProfileButNotAnotherAccountsEmailNorAPostWithoutItsToken()
         {
             var trainee = Site.Account(Site.Trainee);
             var users = new UserController().As(Site.Trainee);
@@ -60,6 +60,9 @@ namespace ProjectXEDWeb.Tests
             Assert.Equal("Jordy Blake-Smith 0411", trainee.FirstName + " " + trainee.LastName + " " + trainee.PhoneNumber);
             Assert.IsType<ViewResult>(refused);
             Assert.Equal("Jordy", Site.Account(Site.Trainee).FirstName);
+            var posted = new UserController().As(Site.Trainee);
+            Response.Current.Verb = "POST";
+            Assert.Throws<HttpAntiForgeryException>(() => posted.ActionInvoker.InvokeAction(posted.ControllerContext, "Manage"));
         }
 
         [Fact]

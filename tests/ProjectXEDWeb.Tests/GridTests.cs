@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Mvc;
 using ProjectXEDWeb.Controllers;
 using ProjectXEDWeb.Models.Test;
 using ProjectXEDWeb.ViewModels;
@@ -15,7 +16,7 @@ namespace ProjectXEDWeb.Tests
     public class GridTests
     {
         [Fact]
-        public void AdminGridFiltersSortsAndPagesButCountsTheWholeList()
+        public void AdminGridFiltersSortsPagesAndCountsTheMatches()
         {
             var query = new DataManager
             {
@@ -40,7 +41,16 @@ namespace ProjectXEDWeb.Tests
             BatchDataResult grid = Site.Grid(new AdminController().As(Site.Admin).BatchAssessorsDataSource(query));
 
             Assert.Equal(Site.Admin, Assert.Single(grid.result.Cast<UserViewModel>()).Email);
-            Assert.Equal(new TAdminData().ActiveAssessors().Count, grid.count);
+            Assert.Equal(2, grid.count);
+        }
+
+        [Fact]
+        public void EveryLoggedProcedureGridListsEveryRowWhenNotPaged()
+        {
+            var grid = (HomeController.DataResult)((JsonResult)new HomeController().As(Site.Admin).BatchDataSource(new DataManager())).Data;
+
+            Assert.NotEqual(0, grid.count);
+            Assert.Equal(grid.count, grid.result.Cast<object>().Count());
         }
 
         [Fact]
@@ -59,6 +69,7 @@ namespace ProjectXEDWeb.Tests
             BatchDataResult grid = Site.Grid(new AdminController().As(Site.Admin).BatchInactiveUsersDataSource(query));
 
             Assert.Equal("test@users.example", Assert.Single(grid.result.Cast<UserViewModel>()).Email);
+            Assert.Equal(1, grid.count);
         }
 
         [Fact]
@@ -104,14 +115,18 @@ namespace ProjectXEDWeb.Tests
         [Fact]
         public void AssessorGridListsTheEntriesAssignedToTheAssessor()
         {
-            string assessorId = Site.Account(Site.Assessor).Id;
+            string assessorId = Site.Account(Site.Assessor).Id, traineeId = Site.Account(Site.Trainee).Id;
             new ProcedureController().As(Site.Trainee).BatchMyProcedureTraineeUpdate(null,
-                new List<ProcedureTraineeViewModel> { new ProcedureTraineeViewModel { ProcedureID = new TProcedure().Procedures()[3].Id, AssessorID = assessorId } }, null);
+                new List<ProcedureTraineeViewModel> { new ProcedureTraineeViewModel { ProcedureID = new TProcedure().Procedures()[3].Id, AssessorID = assessorId, TraineeID = assessorId } }, null);
+            new ProcedureController().As(Site.Assessor).BatchAssessorProcedureTraineeUpdate(null,
+                new List<ProcedureTraineeViewModel> { new ProcedureTraineeViewModel { ProcedureID = new TProcedure().Procedures()[4].Id, AssessorID = assessorId, TraineeID = traineeId } }, null);
 
             BatchDataResult grid = Site.Grid(new ProcedureController().As(Site.Assessor).BatchAssessorProcedureTraineeDataSource(new DataManager()));
 
             ProcedureTraineeViewModel[] rows = grid.result.Cast<ProcedureTraineeViewModel>().ToArray();
-            Assert.Contains(rows, p => p.TraineeID == Site.Account(Site.Trainee).Id);
+            Assert.Contains(rows, p => p.TraineeID == traineeId && p.ProcedureID == new TProcedure().Procedures()[3].Id);
+            Assert.Contains(rows, p => p.TraineeID == traineeId && p.ProcedureID == new TProcedure().Procedures()[4].Id);
+            Assert.DoesNotContain(rows, p => p.TraineeID == assessorId);
             Assert.All(rows, p => Assert.Equal(assessorId, p.AssessorID));
             Assert.Equal(rows.Length, grid.count);
         }
@@ -144,11 +159,32 @@ namespace ProjectXEDWeb.Tests
             wba.Batch(new EditParams { Action = "update", Value = new WBAAssessmentViewModel { Id = booked.Id, Subject = "Moved", AssessmentTypeID = type.Id, StartTime = start.AddDays(1), EndTime = start.AddDays(1) } });
             WBAAssessmentViewModel moved = Site.Rows<WBAAssessmentViewModel>(wba.GetData()).Single(a => a.Id == booked.Id);
             wba.Batch(new EditParams { Action = "remove", Key = booked.Id });
+            wba.Batch(new EditParams { Action = "batch", Added = new List<WBAAssessmentViewModel> { new WBAAssessmentViewModel { Subject = "First" }, new WBAAssessmentViewModel { Subject = "Second" } } });
+            WBAAssessmentViewModel[] pair = Site.Rows<WBAAssessmentViewModel>(wba.GetData()).Where(a => a.Subject == "First" || a.Subject == "Second").ToArray();
+            wba.Batch(new EditParams { Action = "batch", Changed = pair.Select(a => new WBAAssessmentViewModel { Id = a.Id, Subject = a.Subject + " moved" }).ToList() });
 
             Assert.Equal(Site.Account(Site.Trainee).Id, booked.TraineeId);
             Assert.Equal("Moved", moved.Subject);
             Assert.Equal(start.AddDays(1), moved.StartTime);
             Assert.DoesNotContain(Site.Rows<WBAAssessmentViewModel>(wba.GetData()), a => a.Id == booked.Id);
+            Assert.Equal(2, pair.Length);
+            Assert.Equal(new[] { "First moved", "Second moved" }, Site.Rows<WBAAssessmentViewModel>(wba.GetData()).Where(a => pair.Any(p => p.Id == a.Id)).Select(a => a.Subject).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void OnlyReviewersSaveAssessmentsAndOnlyThoseTheirGridLists()
+        {
+            string traineeId = Site.Account(Site.Trainee).Id;
+            WBAAssessmentViewModel row = new TWBAData().GetTraineeWBA(traineeId).First();
+            Func<string, List<WBAAssessmentViewModel>> edit = subject => new List<WBAAssessmentViewModel> { new WBAAssessmentViewModel { Id = row.Id, TraineeId = traineeId, Subject = subject } };
+
+            new WBAController().As(Site.Trainee).BatchUsersUpdate(edit("Forged"), edit("Forged"), null);
+            new WBAController().As(Site.Assessor).BatchUsersUpdate(edit("Reviewed"), edit("Added"), null);
+
+            IList<WBAAssessmentViewModel> rows = new TWBAData().GetTraineeWBA(traineeId);
+            Assert.DoesNotContain(rows, a => a.Subject == "Forged");
+            Assert.Equal("Reviewed", rows.Single(a => a.Id == row.Id).Subject);
+            Assert.NotEqual(row.Id, rows.Single(a => a.Subject == "Added").Id);
         }
 
         [Fact]

@@ -88,6 +88,12 @@ namespace ProjectXEDWeb.Tests
         public static Response Current { get; private set; }
         public MemoryStream Body { get; } = new MemoryStream();
         public string Headers { get; private set; } = string.Empty;
+        public string Verb { get; set; } = "GET";
+
+        public override string GetHttpVerbName()
+        {
+            return Verb;
+        }
 
         public override void SendResponseFromMemory(byte[] data, int length)
         {
