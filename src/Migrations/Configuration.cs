@@ -3,6 +3,7 @@ using ProjectXEDWeb.Utility.Encryption;
 using ProjectXEDWeb.ViewModels;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data.Entity;
 using System.Data.Entity.Migrations;
 using System.Linq;
@@ -27,8 +28,8 @@ namespace ProjectXEDWeb.Migrations
         /// Entity Framework runs Seed after migrations are applied, including on every
         /// update-database call, so every step here may run against a database that already holds
         /// data. The two catalogues use AddOrUpdate with a natural key and can be repeated. The
-        /// organisation, hospitals and accounts use Add, which inserts a new row each time the
-        /// method runs.
+        /// organisation, hospitals and accounts use Add, and are added only while the database
+        /// holds no account with the first super-admin's email.
         /// </summary>
         protected override void Seed(ProjectXEDWeb.Models.Sql.Data.ProjectXEDContext context)
         {
@@ -165,10 +166,10 @@ new Procedure { Id = BaseViewModel.NewIdStartingWithAlpha(), IDCode = "S77", Pro
             };
             // CreatedAt is set in a loop instead of in each initialiser, which keeps the long list
             // short. On an update match, AddOrUpdate copies this value onto the existing row as
-            // well, so CreatedAt is overwritten with the current run's time.
+            // well, so a stored row keeps its own CreatedAt.
             foreach (var p in procedures)
             {
-                p.CreatedAt = now;
+                p.CreatedAt = context.Procedures.Where(x => x.IDCode == p.IDCode).Select(x => x.CreatedAt).FirstOrDefault() ?? now;
             }
             // AddOrUpdate matches rows on IDCode, not on Id. Each run builds a fresh Id for every
             // procedure, but a row whose IDCode already exists is updated in place, so the
@@ -190,15 +191,17 @@ new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift 
             };
             foreach (var assesmentType in wbaAssesmentTypes)
             {
-                assesmentType.CreatedAt = now;
+                assesmentType.CreatedAt = context.WBAAssessmentTypes.Where(x => x.TypeName == assesmentType.TypeName).Select(x => x.CreatedAt).FirstOrDefault() ?? now;
             }
             // Assessment types are matched on TypeName. Renaming one here adds a second row rather
             // than renaming the stored one, and rows already linked to the old name keep pointing
             // at it. As with the procedures, the generated Id is only used when the row is new.
             context.WBAAssessmentTypes.AddOrUpdate(p => p.TypeName, wbaAssesmentTypes.ToArray());
             // This is the first super-admin account. The password goes through DefaultEncryption
-            // before it is stored, so the Password column never holds the plain text given here.
-            // Any login check has to use the same encryption to compare values.
+            // before it is stored, so the Password column never holds the plain text of the
+            // SeedAdminPassword setting. Any login check has to use the same encryption to compare
+            // values. The demo accounts below take the SeedUserPassword setting.
+            var seedUserPassword = ConfigurationManager.AppSettings["SeedUserPassword"];
             var defaultSuperAdmin = new UserAccount
             {
                 CreatedAt = now,
@@ -208,12 +211,17 @@ new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift 
                 Email = "admin@mail.example",
                 FirstName = "Admin",
                 Id = BaseViewModel.NewId(),
-                Password = DefaultEncryption.EncryptUserPassword("<admin-password>"),
+                Password = DefaultEncryption.EncryptUserPassword(ConfigurationManager.AppSettings["SeedAdminPassword"]),
                 SuperAdmin = true,
                 LastName = "ED"
             };
-            // Add, not AddOrUpdate, is used here. Nothing checks Email, so a repeated run stages
-            // one more account with the same address.
+            // Add, not AddOrUpdate, is used here, so a stored account keeps its password. A
+            // repeated run finds this email and stops here, once the catalogues are saved.
+            if (context.UserAccounts.Any(u => u.Email == defaultSuperAdmin.Email))
+            {
+                context.SaveChanges();
+                return;
+            }
             context.UserAccounts.Add(defaultSuperAdmin);
             // This is the demo organisation that owns both hospitals. Its Id is generated in
             // memory and is read below as the foreign key, before the hospitals are created.
@@ -269,7 +277,7 @@ new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift 
                 FirstName = "Sam",
                 Id = BaseViewModel.NewId(),
                 LastName = "Taylor",
-                Password = DefaultEncryption.EncryptUserPassword("password"),
+                Password = DefaultEncryption.EncryptUserPassword(seedUserPassword),
                 PhoneNumber = "0400000000",
                 SuperAdmin = false,
                 Trainee = true,
@@ -287,7 +295,7 @@ new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift 
                 FirstName = "Jordan",
                 Id = BaseViewModel.NewId(),
                 LastName = "Lee",
-                Password = DefaultEncryption.EncryptUserPassword("password"),
+                Password = DefaultEncryption.EncryptUserPassword(seedUserPassword),
                 PhoneNumber = "0400000000",
                 SuperAdmin = true,
                 Trainee = false
@@ -305,7 +313,7 @@ new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift 
                 FirstName = "Asessor",
                 Id = BaseViewModel.NewId(),
                 LastName = "Lee",
-                Password = DefaultEncryption.EncryptUserPassword("password"),
+                Password = DefaultEncryption.EncryptUserPassword(seedUserPassword),
                 PhoneNumber = "0400000000",
                 SuperAdmin = true,
                 Trainee = false

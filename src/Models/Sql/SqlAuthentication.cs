@@ -140,6 +140,7 @@ namespace ProjectXEDWeb.Models.Sql
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }            
         }

@@ -20,9 +20,8 @@ namespace ProjectXEDWeb.Models.Sql
             using (var db = new Data.ProjectXEDContext())
             {
                 var x = db.Procedures.OrderBy(p => p.ProcedureSkill).ToList().ConvertAll(p => (ProcedureViewModel) p);
-                // Re-sorts by IDCode only the two items starting at index 1, after the
-                // ProcedureSkill ordering; needs at least three procedures or Sort throws.
-                x?.Sort(1, 2, Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
+                // Re-sorts the whole list by IDCode after the ProcedureSkill ordering.
+                x?.Sort(Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
 
                 
 

@@ -63,13 +63,14 @@ namespace ProjectXEDWeb.Models.Sql
 
             using (var db = new ProjectXEDContext())
             {
-                // Id match ignores case. If no account matches, assessor is null and the query
-                // below fails when run.
+                // Id match ignores case. If no account matches, assessor is null and reading its
+                // hospitals below fails.
                 var assessor = db.UserAccounts.Where(t => t.Id.Equals(AssessorId.ToString(),StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
-                // Users sharing at least one hospital with the assessor; the assessor is included
-                // if they have any hospital. Still a query, not yet executed.
+                var hospitalIds = assessor.Hospitals.Select(z => z.Id).ToList();
+                // Users with an active link to at least one of the assessor's hospitals; the
+                // assessor is included if they have any hospital. Still a query, not yet executed.
                 var restrictedUsers =
-                    db.UserAccounts.Where(x => x.Hospitals.Any(y => assessor.Hospitals.Any(z => z.Id==y.Id)));
+                    db.UserAccounts.Where(x => x.HospitalUserAccounts.Any(y => y.Active && hospitalIds.Contains(y.HospitalId)));
 
                 // Only assessments whose trainee is in that set, which keeps assessors to trainees
                 // at their own hospitals.
@@ -149,9 +150,8 @@ namespace ProjectXEDWeb.Models.Sql
         {
             using (var db = new ProjectXEDContext())
             {
-                // Removing an object this context has not loaded fails unless it is attached
-                // first.
-                db.WBAAssessments.Remove(wba);
+                // The stored row is removed, found by the assessment's Id.
+                db.WBAAssessments.Remove(db.WBAAssessments.Find(wba.Id));
                 db.SaveChanges();
             }
         }
@@ -162,7 +162,7 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (var assessment in wba)
                 {
-                    db.WBAAssessments.Remove(assessment);
+                    db.WBAAssessments.Remove(db.WBAAssessments.Find(assessment.Id));
                 }
                 db.SaveChanges();
             }

@@ -111,9 +111,8 @@ namespace ProjectXEDWeb.Models.Sql.Data
         }
 
         /// <summary>
-        /// Hospitals are added to the list that this Hospitals get returns. That list is thrown
-        /// away, so the resulting entity has no hospital links. HospitalList must not be null, or
-        /// ToList throws.
+        /// Each hospital in HospitalList becomes an active link in HospitalUserAccounts.
+        /// HospitalList must not be null, or ToList throws.
         /// </summary>
         public static implicit operator UserAccount(UserViewModel viewModel)
         {
@@ -139,9 +138,10 @@ namespace ProjectXEDWeb.Models.Sql.Data
                 SuperAdmin = viewModel.SuperAdmin,
                 Trainee = viewModel.Trainee
             };
+            userAccount.HospitalUserAccounts = new List<HospitalUserAccount>();
             foreach (var hospital in viewModel.HospitalList.ToList())
             {
-                userAccount.Hospitals.Add(hospital);
+                userAccount.HospitalUserAccounts.Add(new HospitalUserAccount { Id = ViewModels.BaseViewModel.NewId(), CreatedAt = viewModel.CreatedAt, Active = true, HospitalId = hospital.Id, UserAccountId = viewModel.Id });
             }
 
             return userAccount;
