@@ -54,7 +54,6 @@ namespace ProjectXEDWeb.Models.Test
                             Notes = "HELLOW WORD"
                         });
                     }
-                    return;
                 }
             }
         }
