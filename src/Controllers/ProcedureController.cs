@@ -118,9 +118,9 @@ namespace ProjectXEDWeb.Controllers
             {
                 foreach (var item in added)
                 {
-                    item.Id = ViewModels.BaseViewModel.NewId().ToString();
+                    item.Id = ViewModels.BaseViewModel.NewId();
                     if (ownEntries || string.IsNullOrEmpty(item.TraineeID))
-                        item.TraineeID = Authentication.CurrentUser.GetCurrentUserId(HttpContext).ToString();
+                        item.TraineeID = Authentication.CurrentUser.GetCurrentUserId(HttpContext);
                 }
                 dataManager.ProcedureData.Add(added);
             }

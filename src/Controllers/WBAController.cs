@@ -135,14 +135,14 @@ namespace ProjectXEDWeb.Controllers
         {
             return new WBAAssessmentViewModel
             {
-                Id = ViewModels.BaseViewModel.NewId().ToString(),
+                Id = ViewModels.BaseViewModel.NewId(),
                 StartTime = value.StartTime,
                 EndTime = value.EndTime,              
                 Subject = value.Subject,
                 Notes = value.Notes,
                 AssessmentTypeID = value.AssessmentTypeID,
                 AssessmentTypeName = value.AssessmentTypeName,
-                TraineeId = CurrentUser.GetCurrentUserId(HttpContext).ToString()
+                TraineeId = CurrentUser.GetCurrentUserId(HttpContext)
             };
         }
 
@@ -280,7 +280,7 @@ namespace ProjectXEDWeb.Controllers
             if (added != null)
             {
                 added = added.Where(a => a != null && (admin || reviewed.Any(r => r.TraineeId == a.TraineeId))).ToList();
-                added.ForEach(a => a.Id = ViewModels.BaseViewModel.NewId().ToString());
+                added.ForEach(a => a.Id = ViewModels.BaseViewModel.NewId());
                 dataManager.WBAData.Add(added);
             }
 

@@ -184,10 +184,10 @@ new Procedure { Id = BaseViewModel.NewIdStartingWithAlpha(), IDCode = "S77", Pro
 
             // Assessment type seeding
             var wbaAssesmentTypes = new List<WBAAssesmentType> {
-                new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "DOPs" },
-new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Mini_CEX" },
-new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "CbD" },
-new WBAAssesmentType { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift Report" }
+                new WBAAssesmentType { Id = BaseViewModel.NewId(), TypeName = "DOPs" },
+new WBAAssesmentType { Id = BaseViewModel.NewId(), TypeName = "Mini_CEX" },
+new WBAAssesmentType { Id = BaseViewModel.NewId(), TypeName = "CbD" },
+new WBAAssesmentType { Id = BaseViewModel.NewId(), TypeName = "Shift Report" }
             };
             foreach (var assesmentType in wbaAssesmentTypes)
             {

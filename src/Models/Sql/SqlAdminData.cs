@@ -55,7 +55,7 @@ namespace ProjectXEDWeb.Models.Sql
                 foreach (var item in added)
                 {
                     // new id needed
-                    item.Id = BaseViewModel.NewId().ToString();
+                    item.Id = BaseViewModel.NewId();
 
                     // set time added
                     item.CreatedAt = DateTimeOffset.UtcNow;
@@ -231,7 +231,7 @@ namespace ProjectXEDWeb.Models.Sql
                 foreach (var item in added)
                 {
                     // new id needed
-                    item.Id = BaseViewModel.NewId().ToString();
+                    item.Id = BaseViewModel.NewId();
 
                     // set time added
                     item.CreatedAt = DateTimeOffset.UtcNow;
@@ -283,7 +283,7 @@ namespace ProjectXEDWeb.Models.Sql
                 foreach (var item in added)
                 {
                     // new id needed
-                    item.Id = BaseViewModel.NewId().ToString();
+                    item.Id = BaseViewModel.NewId();
 
                     // set time added
                     item.CreatedAt = DateTimeOffset.UtcNow;

@@ -85,7 +85,7 @@ namespace ProjectXEDWeb.Models.Sql
 
             var userAccount = new UserViewModel
             {
-                Id = UserViewModel.NewId().ToString(),
+                Id = UserViewModel.NewId(),
                 CreatedAt = DateTimeOffset.UtcNow,
                 ACEMID = viewModel.ACEMID,
                 Email = viewModel.Email,

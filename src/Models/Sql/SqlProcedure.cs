@@ -98,7 +98,7 @@ namespace ProjectXEDWeb.Models.Sql
                 {
                     // Ids and creation times are always assigned here, replacing whatever the
                     // caller sent.
-                    add.Id = BaseViewModel.NewId().ToString();
+                    add.Id = BaseViewModel.NewId();
                     add.CreatedAt = DateTimeOffset.UtcNow;
                     db.ProcedureTrainees.Add(add);
                 }

@@ -21,7 +21,7 @@ namespace ProjectXEDWeb.Models.Sql
         {
             using (var db = new ProjectXEDContext())
             {
-                wba.Id = BaseViewModel.NewId().ToString();
+                wba.Id = BaseViewModel.NewId();
                 wba.CreatedAt = DateTimeOffset.UtcNow;
                 db.WBAAssessments.Add(wba);
                 db.SaveChanges();
@@ -38,7 +38,7 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (var assessment in wba)
                 {
-                    assessment.Id = BaseViewModel.NewId().ToString();
+                    assessment.Id = BaseViewModel.NewId();
                     assessment.CreatedAt = DateTimeOffset.UtcNow;
                 }
                 db.WBAAssessments.AddRange(wba.ToList().ConvertAll(x => (WBAAssessment) x));

@@ -24,19 +24,19 @@ namespace ProjectXEDWeb.Models.Test
             if (_activeAssessors == null)
             {
                 _activeAssessors = new List<UserViewModel>();
-                _activeAssessors.Add(new UserViewModel() { Accessor = true, ACEMID = "11", Active = true, Email = "alex@users.example", FirstName = "Alex", LastName = "Carter", PhoneNumber = "0455", SuperAdmin = true, Trainee = false, Id =  BaseViewModel.NewId().ToString() });
-                _activeAssessors.Add(new UserViewModel() { Accessor = true, ACEMID = "11", Active = true, Email = "sam@users.example", FirstName = "Sam", LastName = "Lastname", PhoneNumber = "0455", SuperAdmin = false, Trainee = false, Id = BaseViewModel.NewId().ToString(), HospitalList = dm.AdminData.ActiveHospitals().Where(t=> t.ParentOrganisation.OrganisationName == "Alfred Health").ToList() });
+                _activeAssessors.Add(new UserViewModel() { Accessor = true, ACEMID = "11", Active = true, Email = "alex@users.example", FirstName = "Alex", LastName = "Carter", PhoneNumber = "0455", SuperAdmin = true, Trainee = false, Id =  BaseViewModel.NewId() });
+                _activeAssessors.Add(new UserViewModel() { Accessor = true, ACEMID = "11", Active = true, Email = "sam@users.example", FirstName = "Sam", LastName = "Lastname", PhoneNumber = "0455", SuperAdmin = false, Trainee = false, Id = BaseViewModel.NewId(), HospitalList = dm.AdminData.ActiveHospitals().Where(t=> t.ParentOrganisation.OrganisationName == "Alfred Health").ToList() });
             }
             if (_activeTrainees == null)
             {
                 _activeTrainees = new List<UserViewModel>();
-                _activeTrainees.Add(new UserViewModel() { Accessor = false, ACEMID = "12", Active = true, Email = "jordan@users.example", FirstName = "Jordan", LastName = "Blake", PhoneNumber = "0400000000", SuperAdmin = false, Trainee = true, Id = BaseViewModel.NewId().ToString(), HospitalList = dm.AdminData.ActiveHospitals().Where(t => t.ParentOrganisation.OrganisationName == "Alfred Health").ToList() });
+                _activeTrainees.Add(new UserViewModel() { Accessor = false, ACEMID = "12", Active = true, Email = "jordan@users.example", FirstName = "Jordan", LastName = "Blake", PhoneNumber = "0400000000", SuperAdmin = false, Trainee = true, Id = BaseViewModel.NewId(), HospitalList = dm.AdminData.ActiveHospitals().Where(t => t.ParentOrganisation.OrganisationName == "Alfred Health").ToList() });
             }
             if (_inactiveUsers == null)
             {
                 _inactiveUsers = new List<UserViewModel>();
-                _inactiveUsers.Add(new UserViewModel() { Accessor = false, ACEMID = "11", Active = false, Email="test@users.example", FirstName = "Trainee", LastName = "Users", PhoneNumber = "sdsf", SuperAdmin = false, Trainee = true, Id = BaseViewModel.NewId().ToString() });
-                _inactiveUsers.Add(new UserViewModel() { Accessor = false, ACEMID = "12", Active = false, Email="test2@users.example", FirstName = "ATrainee", LastName = "BUsers", PhoneNumber = "sdsf", SuperAdmin = false, Trainee = false, Id = BaseViewModel.NewId().ToString() });
+                _inactiveUsers.Add(new UserViewModel() { Accessor = false, ACEMID = "11", Active = false, Email="test@users.example", FirstName = "Trainee", LastName = "Users", PhoneNumber = "sdsf", SuperAdmin = false, Trainee = true, Id = BaseViewModel.NewId() });
+                _inactiveUsers.Add(new UserViewModel() { Accessor = false, ACEMID = "12", Active = false, Email="test2@users.example", FirstName = "ATrainee", LastName = "BUsers", PhoneNumber = "sdsf", SuperAdmin = false, Trainee = false, Id = BaseViewModel.NewId() });
             }
         }
 
@@ -63,7 +63,7 @@ namespace ProjectXEDWeb.Models.Test
         {
             foreach (var user in added)
             {
-                user.Id = BaseViewModel.NewId().ToString();
+                user.Id = BaseViewModel.NewId();
                 if (!user.Active)
                 {
                     _inactiveUsers.Add(user);
@@ -134,10 +134,10 @@ namespace ProjectXEDWeb.Models.Test
             if (_hospitals == null)
             {
                 _hospitals = new List<HospitalViewModel>();
-                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId().ToString(), HospitalName = "Alfred Health", ParentOrganisation = HealthOrganisations()[0], HealthOrganisationID = HealthOrganisations()[0].Id });
-                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId().ToString(), HospitalName = "Sandringham", ParentOrganisation = HealthOrganisations()[0], HealthOrganisationID = HealthOrganisations()[0].Id });
-                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId().ToString(), HospitalName = "Monash Medical Centre", ParentOrganisation = HealthOrganisations()[1], HealthOrganisationID = HealthOrganisations()[1].Id });
-                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId().ToString(), HospitalName = "Dandenong", ParentOrganisation = HealthOrganisations()[1], HealthOrganisationID = HealthOrganisations()[1].Id });
+                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId(), HospitalName = "Alfred Health", ParentOrganisation = HealthOrganisations()[0], HealthOrganisationID = HealthOrganisations()[0].Id });
+                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId(), HospitalName = "Sandringham", ParentOrganisation = HealthOrganisations()[0], HealthOrganisationID = HealthOrganisations()[0].Id });
+                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId(), HospitalName = "Monash Medical Centre", ParentOrganisation = HealthOrganisations()[1], HealthOrganisationID = HealthOrganisations()[1].Id });
+                _hospitals.Add(new HospitalViewModel() { Id = BaseViewModel.NewId(), HospitalName = "Dandenong", ParentOrganisation = HealthOrganisations()[1], HealthOrganisationID = HealthOrganisations()[1].Id });
             }
             return _hospitals;
         }
@@ -164,7 +164,7 @@ namespace ProjectXEDWeb.Models.Test
         {
             foreach (HospitalViewModel hosp in added)
             {
-                hosp.Id = BaseViewModel.NewId().ToString();
+                hosp.Id = BaseViewModel.NewId();
                 if (hosp.HealthOrganisationID != null && hosp.ParentOrganisation == null)
                 {
                     hosp.ParentOrganisation = _organisations.FirstOrDefault(t => t.Id == hosp.HealthOrganisationID);
@@ -178,8 +178,8 @@ namespace ProjectXEDWeb.Models.Test
             if (_organisations == null)
             {
                 _organisations = new List<HealthOrganisationViewModel>();
-                _organisations.Add(new HealthOrganisationViewModel() { Id = BaseViewModel.NewId().ToString(), OrganisationName = "Alfred Health" });
-                _organisations.Add(new HealthOrganisationViewModel() { Id = BaseViewModel.NewId().ToString(), OrganisationName = "Southern Health" });
+                _organisations.Add(new HealthOrganisationViewModel() { Id = BaseViewModel.NewId(), OrganisationName = "Alfred Health" });
+                _organisations.Add(new HealthOrganisationViewModel() { Id = BaseViewModel.NewId(), OrganisationName = "Southern Health" });
             }
             return _organisations;
         }
@@ -201,7 +201,7 @@ namespace ProjectXEDWeb.Models.Test
         {
             foreach (HealthOrganisationViewModel hosp in added)
             {
-                hosp.Id = BaseViewModel.NewId().ToString();
+                hosp.Id = BaseViewModel.NewId();
                 _organisations.Add(hosp);
             }
         }

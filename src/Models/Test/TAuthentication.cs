@@ -53,7 +53,7 @@ namespace ProjectXEDWeb.Models.Test
             var users = new List<UserViewModel>();
             UserViewModel user = new UserViewModel()
             {
-                Id = BaseViewModel.NewId().ToString(),
+                Id = BaseViewModel.NewId(),
                 ACEMID = viewModel.ACEMID,
                 Email = viewModel.Email,
                 FirstName = viewModel.FirstName,

@@ -21,10 +21,10 @@ namespace ProjectXEDWeb.Models.Test
             {
                 _assessmentType = new List<WBAAssesmentTypeViewModel>
                 {
-                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "DOPs" },
-                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "Mini_CEX" },
-                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "CbD" },
-                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId().ToString(), TypeName = "Shift Report" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "DOPs" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "Mini_CEX" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "CbD" },
+                    new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "Shift Report" },
                 };
             }
 
@@ -42,7 +42,7 @@ namespace ProjectXEDWeb.Models.Test
                     {
                         _assessments.Add(new WBAAssessmentViewModel
                         {
-                            Id = BaseViewModel.NewId().ToString(),
+                            Id = BaseViewModel.NewId(),
                             AssessmentType = item,
                             AssessmentTypeID = item.Id,
                             AssessmentTypeName = item.TypeName,
