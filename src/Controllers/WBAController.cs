@@ -237,7 +237,7 @@ namespace ProjectXEDWeb.Controllers
                 if (propertyInfo != null)
                 {
                     Type type = propertyInfo.PropertyType;
-                    var targetType = (new JavaScriptSerializer()).Serialize(item.Value);
+                    var targetType = enValue.Serialize(item.Value);
                     var result = enValue.Deserialize(targetType, type);
                     propertyInfo.SetValue(jString, result, null);
                 }

@@ -321,7 +321,6 @@ new WBAAssesmentType { Id = BaseViewModel.NewId(), TypeName = "Shift Report" }
             context.UserAccounts.Add(adminUser2);
             // This commits the three demo accounts staged since the last save.
             context.SaveChanges();
-            context.SaveChanges();
         }
 
     }

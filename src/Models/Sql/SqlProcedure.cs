@@ -21,7 +21,7 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 var x = db.Procedures.OrderBy(p => p.ProcedureSkill).ToList().ConvertAll(p => (ProcedureViewModel) p);
                 // Re-sorts the whole list by IDCode after the ProcedureSkill ordering.
-                x?.Sort(Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
+                x.Sort(Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
 
                 
 
@@ -59,13 +59,7 @@ namespace ProjectXEDWeb.Models.Sql
         public IList<ProcedureTraineeViewModel> ProceduresByTraineeForExport(object traineeId)
         {
 
-            var x =
-                ProceduresByTrainee(traineeId)
-                    .OrderBy(t => t.ProcedureCategory)
-                    .ToList();
-
-            return
-                x;
+            return ProceduresByTrainee(traineeId).OrderBy(t => t.ProcedureCategory).ToList();
         }
 
 
@@ -77,8 +71,7 @@ namespace ProjectXEDWeb.Models.Sql
                 try
                 {
                     // Materialising before the conversion keeps the cast out of the SQL query.
-                    var x = db.ProcedureTrainees.ToList().ConvertAll(t => (ProcedureTraineeViewModel) t);
-                    return x;
+                    return db.ProcedureTrainees.ToList().ConvertAll(t => (ProcedureTraineeViewModel) t);
                 }
                 catch (Exception e)
                 {

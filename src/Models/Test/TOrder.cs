@@ -75,7 +75,6 @@ namespace ProjectXEDWeb.Models.Test
                     Category = "Fruit"
                 });
             }
-            var dm = new DataManager();
             // Orders are built after the fruits because the sample order points at the first
             // fruit.
             if (_orders == null)

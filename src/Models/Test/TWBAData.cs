@@ -38,22 +38,19 @@ namespace ProjectXEDWeb.Models.Test
 
                 foreach (var item in _assessmentType)
                 {
-                    for (int x = 0; x < 1; x++)
+                    _assessments.Add(new WBAAssessmentViewModel
                     {
-                        _assessments.Add(new WBAAssessmentViewModel
-                        {
-                            Id = BaseViewModel.NewId(),
-                            AssessmentType = item,
-                            AssessmentTypeID = item.Id,
-                            AssessmentTypeName = item.TypeName,
-                           StartTime = DateTime.Now.AddDays(1),
-                            EndTime = DateTime.Now.AddDays(1).AddMinutes(30),
-                           Subject = item.TypeName,
-                            TraineeId = user.Id,
-                            Trainee = user,
-                            Notes = "HELLOW WORD"
-                        });
-                    }
+                        Id = BaseViewModel.NewId(),
+                        AssessmentType = item,
+                        AssessmentTypeID = item.Id,
+                        AssessmentTypeName = item.TypeName,
+                        StartTime = DateTime.Now.AddDays(1),
+                        EndTime = DateTime.Now.AddDays(1).AddMinutes(30),
+                        Subject = item.TypeName,
+                        TraineeId = user.Id,
+                        Trainee = user,
+                        Notes = "HELLOW WORD"
+                    });
                 }
             }
         }
