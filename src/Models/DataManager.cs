@@ -10,7 +10,7 @@ namespace ProjectXEDWeb.Models
         private Interface.IAdminData _adminData;
         private Interface.IProcedure _procedure;
         private Interface.IWBAData _wbaData;
-        private static ProjectXEDDataSource _dataSourc;
+        private static ProjectXEDDataSource _dataSource;
 
         #region Datasource
 
@@ -94,28 +94,28 @@ namespace ProjectXEDWeb.Models
         {
             get
             {
-                if (_dataSourc == ProjectXEDDataSource.None)
+                if (_dataSource == ProjectXEDDataSource.None)
                 {
                     string source = ConfigurationManager.AppSettings["ProjectXEDDataSource"];
                     if (source == ProjectXEDDataSource.LocalSQL.ToString())
                     {
-                        _dataSourc = ProjectXEDDataSource.LocalSQL;
+                        _dataSource = ProjectXEDDataSource.LocalSQL;
                     }
                     else if (source == ProjectXEDDataSource.AzureUATSQL.ToString())
                     {
-                        _dataSourc = ProjectXEDDataSource.AzureUATSQL;
+                        _dataSource = ProjectXEDDataSource.AzureUATSQL;
                     }
                     else if (source == ProjectXEDDataSource.AzureProdSQL.ToString())
                     {
-                        _dataSourc = ProjectXEDDataSource.AzureProdSQL;
+                        _dataSource = ProjectXEDDataSource.AzureProdSQL;
                     }
                     else
                     {
-                        _dataSourc = ProjectXEDDataSource.TestSource;
+                        _dataSource = ProjectXEDDataSource.TestSource;
                     }
                 }
 
-                return _dataSourc;
+                return _dataSource;
             }
         }
 

@@ -7,7 +7,7 @@ namespace ProjectXEDWeb.Models.Interface
     interface IAdminData
     {
         IList<UserViewModel> ActiveAssessors();
-        IList<UserViewModel> ActiveAssessors(string healthOrdId);
+        IList<UserViewModel> ActiveAssessors(string healthOrgId);
         IList<UserViewModel> ActiveTrainees();
         IList<UserViewModel> InactiveUsers();
         IList<UserViewModel> AllUsers();

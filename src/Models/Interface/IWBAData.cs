@@ -12,7 +12,7 @@ namespace ProjectXEDWeb.Models.Interface
         void Delete(WBAAssessmentViewModel wba);
         void Delete(IList<WBAAssessmentViewModel> wba);
         IList<WBAAssessmentViewModel> GetTraineeWBA(object traineeId);
-        IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object AssessorId);
+        IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object assessorId);
         IList<WBAAssessmentViewModel> GetAllTraineeWBA();
         IList<WBAAssesmentTypeViewModel> GetWBATypes();
     }

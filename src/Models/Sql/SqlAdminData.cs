@@ -18,7 +18,7 @@ namespace ProjectXEDWeb.Models.Sql
             }
         }
 
-        public IList<UserViewModel> ActiveAssessors(string healthOrdId)
+        public IList<UserViewModel> ActiveAssessors(string healthOrgId)
         {
             using (var db = new ProjectXEDWeb.Models.Sql.Data.ProjectXEDContext())
             {
@@ -30,7 +30,7 @@ namespace ProjectXEDWeb.Models.Sql
                 {
                     // Keeps only the active assessors who have no hospital in the given health
                     // organisation. Those already linked to it are left out.
-                    if (!user.HospitalList.Exists(t => t.HealthOrganisationID == healthOrdId))
+                    if (!user.HospitalList.Exists(t => t.HealthOrganisationID == healthOrgId))
                     {
                         list.Add(user);
                     }
@@ -90,8 +90,8 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (UserViewModel user in changed)
                 {
-                    // fetch old link
-                    var link = db.UserAccounts.Find(user.Id);
+                    // fetch stored account
+                    var account = db.UserAccounts.Find(user.Id);
                     // The cast result is not used. The values are copied from the view model
                     // itself.
                     var tmp = (Data.UserAccount)user;
@@ -101,7 +101,7 @@ namespace ProjectXEDWeb.Models.Sql
                     {
                         // SetValues copies the view model properties whose names match the
                         // entity's. If no row has this Id, Find returns null and this call throws.
-                        db.Entry(link).CurrentValues.SetValues(user);
+                        db.Entry(account).CurrentValues.SetValues(user);
                     }
                     catch (Exception ex)
                     {
@@ -204,13 +204,13 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (HospitalViewModel hospital in changed)
                 {
-                    // fetch old link
-                    var link = db.Hospitals.Find(hospital.Id);
+                    // fetch stored hospital
+                    var stored = db.Hospitals.Find(hospital.Id);
 
                     // apply incoming changes
                     try
                     {
-                        db.Entry(link).CurrentValues.SetValues(hospital);
+                        db.Entry(stored).CurrentValues.SetValues(hospital);
                     }
                     catch (Exception ex)
                     {
@@ -258,13 +258,13 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (HealthOrganisationViewModel organisation in changed)
                 {
-                    // fetch old link
-                    var link = db.HealthOrganisations.Find(organisation.Id);
+                    // fetch stored organisation
+                    var stored = db.HealthOrganisations.Find(organisation.Id);
 
                     // apply incoming changes
                     try
                     {
-                        db.Entry(link).CurrentValues.SetValues(organisation);
+                        db.Entry(stored).CurrentValues.SetValues(organisation);
                     }
                     catch (Exception ex)
                     {

@@ -19,13 +19,13 @@ namespace ProjectXEDWeb.Models.Sql
         {
             using (var db = new Data.ProjectXEDContext())
             {
-                var x = db.Procedures.OrderBy(p => p.ProcedureSkill).ToList().ConvertAll(p => (ProcedureViewModel) p);
+                var procedures = db.Procedures.OrderBy(p => p.ProcedureSkill).ToList().ConvertAll(p => (ProcedureViewModel) p);
                 // Re-sorts the whole list by IDCode after the ProcedureSkill ordering.
-                x.Sort(Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
+                procedures.Sort(Comparer<ProcedureViewModel>.Create((i1, i2) => i1.IDCode.CompareTo(i2.IDCode)));
 
                 
 
-                return x;
+                return procedures;
 
 
             }
@@ -106,7 +106,7 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (var change in changed)
                 {
-                    var v1 = db.ProcedureTrainees.Find(change.Id);
+                    var stored = db.ProcedureTrainees.Find(change.Id);
 
 
                     try
@@ -114,22 +114,22 @@ namespace ProjectXEDWeb.Models.Sql
 
                         // Missing and assessor-approved records are skipped silently, so approved
                         // entries cannot be edited through this path.
-                        if (v1 == null|| v1.AssessorApproved)
+                        if (stored == null|| stored.AssessorApproved)
                             continue;
                         
                         // SetValues copies matching property names; the foreign keys below are
                         // assigned by hand because their view-model names differ in casing
                         // (ProcedureID vs ProcedureId).
-                        db.Entry(v1).CurrentValues.SetValues(change);
-                       v1.ProcedureId = change.ProcedureID;
-                       v1.CompletedAtHospitalId = change.CompletedAtHospitalID;
+                        db.Entry(stored).CurrentValues.SetValues(change);
+                       stored.ProcedureId = change.ProcedureID;
+                       stored.CompletedAtHospitalId = change.CompletedAtHospitalID;
 
-                        v1.AssessorId = change.AssessorID;
+                        stored.AssessorId = change.AssessorID;
 
                     }
-                    catch (Exception fallthrough)
+                    catch (Exception ex)
                     {
-                        throw fallthrough;
+                        throw ex;
                     }
                 }
                 // One SaveChanges for the whole batch, so all accepted updates commit together.

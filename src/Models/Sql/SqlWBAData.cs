@@ -58,14 +58,14 @@ namespace ProjectXEDWeb.Models.Sql
 
 
 
-        public IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object AssessorId)
+        public IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object assessorId)
         {
 
             using (var db = new ProjectXEDContext())
             {
                 // Id match ignores case. If no account matches, assessor is null and reading its
                 // hospitals below fails.
-                var assessor = db.UserAccounts.Where(t => t.Id.Equals(AssessorId.ToString(),StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                var assessor = db.UserAccounts.Where(t => t.Id.Equals(assessorId.ToString(),StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                 var hospitalIds = assessor.Hospitals.Select(z => z.Id).ToList();
                 // Users with an active link to at least one of the assessor's hospitals; the
                 // assessor is included if they have any hospital. Still a query, not yet executed.
@@ -98,11 +98,11 @@ namespace ProjectXEDWeb.Models.Sql
         {
             using (var db = new ProjectXEDContext())
             {
-                // An unknown id leaves v1 null and Entry throws.
-                var v1 = db.WBAAssessments.Find(wba.Id);
+                // An unknown id finds no stored row, and Entry throws.
+                var stored = db.WBAAssessments.Find(wba.Id);
                 try
                 {
-                    db.Entry(v1).CurrentValues.SetValues(wba);
+                    db.Entry(stored).CurrentValues.SetValues(wba);
                 }
                 catch (Exception e)
                 {
@@ -123,10 +123,10 @@ namespace ProjectXEDWeb.Models.Sql
             {
                 foreach (var assessment in wba)
                 {
-                    var v1 = db.WBAAssessments.Find(assessment.Id);
+                    var stored = db.WBAAssessments.Find(assessment.Id);
                     try
                     {
-                        db.Entry(v1).CurrentValues.SetValues(assessment);
+                        db.Entry(stored).CurrentValues.SetValues(assessment);
                     }
                     catch (Exception e)
                     {

@@ -49,7 +49,7 @@ namespace ProjectXEDWeb.Models.Test
             return AllUsers().Where(t => t.Accessor && t.Active).ToList();
         }
 
-        public IList<UserViewModel> ActiveAssessors(string healthOrdId)
+        public IList<UserViewModel> ActiveAssessors(string healthOrgId)
         {
             return _activeAssessors;
         }
@@ -186,23 +186,23 @@ namespace ProjectXEDWeb.Models.Test
 
         public void Update(List<HealthOrganisationViewModel> changed)
         {
-            foreach (HealthOrganisationViewModel changedHeal in changed)
+            foreach (HealthOrganisationViewModel changedOrganisation in changed)
             {
-                var existing = HealthOrganisations().FirstOrDefault(t => t.Id == changedHeal.Id);
+                var existing = HealthOrganisations().FirstOrDefault(t => t.Id == changedOrganisation.Id);
                 int index = _organisations.IndexOf(existing);
                 if (index > -1)
                 {
-                    _organisations[index] = changedHeal;
+                    _organisations[index] = changedOrganisation;
                 }
             }
         }
 
         public void Add(List<HealthOrganisationViewModel> added)
         {
-            foreach (HealthOrganisationViewModel hosp in added)
+            foreach (HealthOrganisationViewModel organisation in added)
             {
-                hosp.Id = BaseViewModel.NewId();
-                _organisations.Add(hosp);
+                organisation.Id = BaseViewModel.NewId();
+                _organisations.Add(organisation);
             }
         }
         #endregion IAdminData Members

@@ -14,11 +14,11 @@ namespace ProjectXEDWeb.Models.Test
     {
         public UpdateViewModel GetCurrentUser()
         {
-            ProjectXEDIdentity xidentity = HttpContext.Current.User.Identity as ProjectXEDIdentity;
-            if (xidentity != null &&  xidentity.ID != null)
+            ProjectXEDIdentity identity = HttpContext.Current.User.Identity as ProjectXEDIdentity;
+            if (identity != null &&  identity.ID != null)
             {
                 DataManager dm = new DataManager();
-                UserViewModel user = dm.AdminData.AllUsers().FirstOrDefault(t => t.Email.Equals(xidentity.Email, StringComparison.OrdinalIgnoreCase));
+                UserViewModel user = dm.AdminData.AllUsers().FirstOrDefault(t => t.Email.Equals(identity.Email, StringComparison.OrdinalIgnoreCase));
                 if (user != null)
                 {
                     if (user.Active)

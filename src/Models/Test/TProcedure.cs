@@ -960,7 +960,7 @@ namespace ProjectXEDWeb.Models.Test
                 _procsTrainee = new List<ProcedureTraineeViewModel>();
                 // If ActiveTrainees returns an empty sequence, the list stays empty but non-null
                 // and is never seeded again.
-                foreach (var t1 in dataManager.AdminData.ActiveTrainees())
+                foreach (var trainee in dataManager.AdminData.ActiveTrainees())
                 {
                     // Exactly two entries per trainee, always procs[0] and procs[1]. For example,
                     // 3 active trainees give 6 entries, all using A1 and A2.
@@ -975,8 +975,8 @@ namespace ProjectXEDWeb.Models.Test
                             Id = NewIdStartingWithAlpha(),
                             ProcedureID = procs[i].Id,
                             Procedure = procs[i],
-                            Trainee = t1,
-                            TraineeID = t1.Id,
+                            Trainee = trainee,
+                            TraineeID = trainee.Id,
                         });
                     }
                 }
@@ -1105,31 +1105,31 @@ namespace ProjectXEDWeb.Models.Test
 
             // Items are processed in order. If the same Id appears twice in changed, the later
             // item overwrites the earlier one.
-            foreach (var task in changed)
+            foreach (var change in changed)
             {
                 // FindIndex returns the first match only and gives -1 when there is none. The ==
                 // comparison on Id uses the declared operator of the Id type.
-                var i = _procsTrainee.FindIndex(t => t.Id == task.Id);
+                var i = _procsTrainee.FindIndex(t => t.Id == change.Id);
                 // An entry that is not found is not filled in and is not stored, although the
                 // lookups below would otherwise have run for it.
                 if (i > -1 && !_procsTrainee[i].AssessorApproved)
                 {
                     // An object the caller already supplied is kept even if it no longer matches
                     // ProcedureID. Clear Procedure to have it resolved again from the id.
-                    if (task.Procedure == null && task.ProcedureID != null)
+                    if (change.Procedure == null && change.ProcedureID != null)
                     {
-                        task.Procedure = procedures.FirstOrDefault(t => t.Id == task.ProcedureID);
+                        change.Procedure = procedures.FirstOrDefault(t => t.Id == change.ProcedureID);
                     }
                     // A supplied Trainee wins over TraineeID in the same way.
-                    if (task.Trainee == null && task.TraineeID != null)
+                    if (change.Trainee == null && change.TraineeID != null)
                     {
-                        task.Trainee = trainees.FirstOrDefault(t => t.Id == task.TraineeID);
+                        change.Trainee = trainees.FirstOrDefault(t => t.Id == change.TraineeID);
                     }
-                    FillAssessorAndHospital(task, assessors, hospitals);
+                    FillAssessorAndHospital(change, assessors, hospitals);
                     // The whole stored object is replaced by the incoming one, not merged. Any
                     // field the caller left unset is lost, and the caller's object becomes the
                     // stored entry by reference.
-                    _procsTrainee[i] = task;
+                    _procsTrainee[i] = change;
                 }
             }
         }

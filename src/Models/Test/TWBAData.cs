@@ -11,15 +11,15 @@ namespace ProjectXEDWeb.Models.Test
 {
   public  class TWBAData : IWBAData
     {
-        static IList<WBAAssesmentTypeViewModel> _assessmentType;
+        static IList<WBAAssesmentTypeViewModel> _assessmentTypes;
 
         static IList<WBAAssessmentViewModel> _assessments;
 
         public TWBAData()
         {
-            if (_assessmentType == null)
+            if (_assessmentTypes == null)
             {
-                _assessmentType = new List<WBAAssesmentTypeViewModel>
+                _assessmentTypes = new List<WBAAssesmentTypeViewModel>
                 {
                     new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "DOPs" },
                     new WBAAssesmentTypeViewModel { Id = BaseViewModel.NewId(), TypeName = "Mini_CEX" },
@@ -36,7 +36,7 @@ namespace ProjectXEDWeb.Models.Test
 
                 _assessments = new List<WBAAssessmentViewModel>();
 
-                foreach (var item in _assessmentType)
+                foreach (var item in _assessmentTypes)
                 {
                     _assessments.Add(new WBAAssessmentViewModel
                     {
@@ -78,12 +78,12 @@ namespace ProjectXEDWeb.Models.Test
             return _assessments.Where(t => object.Equals(t.TraineeId,traineeId)).ToList();
         }
 
-        public IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object AssessorId)
+        public IList<WBAAssessmentViewModel> GetTraineeWBAByAssessor(object assessorId)
         {
             var manager = new DataManager();
             var traineeUsers = manager.AdminData.ActiveTrainees();
 
-            var assessor = manager.AdminData.ActiveAssessors().Where(t => string.Equals(t.Id, AssessorId.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+            var assessor = manager.AdminData.ActiveAssessors().Where(t => string.Equals(t.Id, assessorId.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
             var restrictedUsers = traineeUsers.Where(x => x.HospitalList.Any(y => assessor.HospitalList.Any(z => z.Id == y.Id)));
 
@@ -121,7 +121,7 @@ namespace ProjectXEDWeb.Models.Test
 
         public IList<WBAAssesmentTypeViewModel> GetWBATypes()
         {
-            return _assessmentType;
+            return _assessmentTypes;
         }
 
 

@@ -46,9 +46,9 @@ namespace ProjectXEDWeb.Models.Sql.Data
                 var hospitals = new List<Hospital>();
                 if (HospitalUserAccounts != null)
                 {
-                    foreach (var hospitalUserAccounts in HospitalUserAccounts.Where(t => t.Active))
+                    foreach (var hospitalUserAccount in HospitalUserAccounts.Where(t => t.Active))
                     {
-                        hospitals.Add(hospitalUserAccounts.Hospital);
+                        hospitals.Add(hospitalUserAccount.Hospital);
                     }
                 }
                 return hospitals;
