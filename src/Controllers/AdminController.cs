@@ -257,11 +257,11 @@ namespace ProjectXEDWeb.Controllers
         {
             ExcelExport exp = new ExcelExport();
             DataManager data = new DataManager();
-            IList<UserViewModel> assessors = data.AdminData.ActiveTrainees();
+            IList<UserViewModel> trainees = data.AdminData.ActiveTrainees();
             GridProperties gridProperty = ConvertGridObject(GridModel);
             // The data is the full active trainee list, not the grid's current page. The grid
             // model supplies only columns and layout.
-            exp.Export(gridProperty, assessors, "Export.xlsx", Syncfusion.XlsIO.ExcelVersion.Excel2010, false, false, ExportTheme.FlatSaffron);
+            exp.Export(gridProperty, trainees, "Export.xlsx", Syncfusion.XlsIO.ExcelVersion.Excel2010, false, false, ExportTheme.FlatSaffron);
         }
 
         [ValidateInput(false)]

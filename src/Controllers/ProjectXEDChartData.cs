@@ -184,7 +184,7 @@ namespace ProjectXEDWeb.Controllers
             IList<UserViewModel> users = dm.AdminData.AllUsers();
             int trainees = 0;
             int assessors = 0;
-            int invisible = 0;
+            int inactive = 0;
             foreach (UserViewModel user in users)
             {
                 if (user.Trainee)
@@ -197,14 +197,14 @@ namespace ProjectXEDWeb.Controllers
                 }
                 else
                 {
-                    invisible++;
+                    inactive++;
                 }
             }
 
 
             list.Add(new ChartColumnData(String.Format("{0}({1})", "Trainees", trainees), trainees));
             list.Add(new ChartColumnData(String.Format("{0}({1})", "Assessors", assessors), assessors));
-            list.Add(new ChartColumnData(String.Format("{0}({1})", "Inactive users", invisible), invisible));
+            list.Add(new ChartColumnData(String.Format("{0}({1})", "Inactive users", inactive), inactive));
 
             series1.DataSource = list;
             series1.XName = "xName";
@@ -303,8 +303,8 @@ namespace ProjectXEDWeb.Controllers
 
             do
             {
-                var randomColorName = new Random();
-                colorName = Color.FromKnownColor(names[randomColorName.Next(names.Length)]).Name;
+                var random = new Random();
+                colorName = Color.FromKnownColor(names[random.Next(names.Length)]).Name;
             }
             while (ignore.Contains(colorName));
 

@@ -47,9 +47,9 @@ namespace ProjectXEDWeb.Controllers
             if (ModelState.IsValid)
             {
                 var dataManager = new Models.DataManager();
-                var User = dataManager.Authentication.GetUser(model.Email);
+                var existingUser = dataManager.Authentication.GetUser(model.Email);
 
-                if (User != null)
+                if (existingUser != null)
                 {
                     ModelState.AddModelError("Email", $@"User with email id {model.Email} already exists");
                 }
@@ -168,9 +168,9 @@ namespace ProjectXEDWeb.Controllers
             {
                 var dataManager = new Models.DataManager();
 
-                var User = dataManager.Authentication.GetUser(model.Email);
+                var existingUser = dataManager.Authentication.GetUser(model.Email);
 
-                if (User != null && User.Id != model.Id)
+                if (existingUser != null && existingUser.Id != model.Id)
                 {
                     ModelState.AddModelError("Email", $@"User with email id {model.Email} already exists");
                 }
@@ -180,7 +180,7 @@ namespace ProjectXEDWeb.Controllers
                     {
                         dataManager.Authentication.Update(model);
                         // A new email is the name the user now signs in under.
-                        if (model.Email != HttpContext.User.Identity.Name)
+                        if (model.Email != User.Identity.Name)
                         {
                             FormsAuthentication.SetAuthCookie(model.Email, false);
                         }

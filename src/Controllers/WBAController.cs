@@ -115,20 +115,20 @@ namespace ProjectXEDWeb.Controllers
 
         private void AddWBA(ProjectXEDWeb.Models.DataManager manager, IList<WBAAssessmentViewModel> value)
         {
-            IList<WBAAssessmentViewModel> l = new List<WBAAssessmentViewModel>();            
+            IList<WBAAssessmentViewModel> converted = new List<WBAAssessmentViewModel>();            
 
             foreach (var model in value)
             {
-                l.Add(Convert(model));
+                converted.Add(Convert(model));
             }
-            manager.WBAData.Add(l);
+            manager.WBAData.Add(converted);
         }
 
         private void AddWBA(ProjectXEDWeb.Models.DataManager manager, WBAAssessmentViewModel value)
         {
-            var wbaViewModel = new List<WBAAssessmentViewModel>();
-            wbaViewModel.Add(value);
-            AddWBA(manager, wbaViewModel);
+            var wbaList = new List<WBAAssessmentViewModel>();
+            wbaList.Add(value);
+            AddWBA(manager, wbaList);
         }
 
         private WBAAssessmentViewModel Convert(WBAAssessmentViewModel value)
@@ -148,9 +148,9 @@ namespace ProjectXEDWeb.Controllers
 
         private void UpdateWBA(ProjectXEDWeb.Models.DataManager manager, WBAAssessmentViewModel value)
         {
-            var wbaViewModel = new List<WBAAssessmentViewModel>();
-            wbaViewModel.Add(value);
-            UpdateWBA(manager, wbaViewModel);
+            var wbaList = new List<WBAAssessmentViewModel>();
+            wbaList.Add(value);
+            UpdateWBA(manager, wbaList);
         }
 
         private void UpdateWBA(ProjectXEDWeb.Models.DataManager manager, IList<WBAAssessmentViewModel> value)
@@ -227,23 +227,23 @@ namespace ProjectXEDWeb.Controllers
 
         private GridProperties ConvertGridObject(string gridProperty)
         {
-            var enValue = new JavaScriptSerializer();
-            IEnumerable GridModelvalue = (IEnumerable)enValue.Deserialize(gridProperty, typeof(IEnumerable));
-            var jString = new GridProperties();
+            var serializer = new JavaScriptSerializer();
+            IEnumerable gridModelValues = (IEnumerable)serializer.Deserialize(gridProperty, typeof(IEnumerable));
+            var grid = new GridProperties();
 
-            foreach (KeyValuePair<string, object> item in GridModelvalue)
+            foreach (KeyValuePair<string, object> item in gridModelValues)
             {
-                var propertyInfo = jString.GetType().GetProperty(item.Key, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                var propertyInfo = grid.GetType().GetProperty(item.Key, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                 if (propertyInfo != null)
                 {
                     Type type = propertyInfo.PropertyType;
-                    var targetType = enValue.Serialize(item.Value);
-                    var result = enValue.Deserialize(targetType, type);
-                    propertyInfo.SetValue(jString, result, null);
+                    var serializedValue = serializer.Serialize(item.Value);
+                    var result = serializer.Deserialize(serializedValue, type);
+                    propertyInfo.SetValue(grid, result, null);
                 }
             }
 
-            return jString;
+            return grid;
 
         }
 
