@@ -249,28 +249,17 @@ namespace ProjectXEDWeb.Controllers
 
         public ActionResult BatchTraineesDataSource(Syncfusion.JavaScript.DataManager dm)
         {
-            var dataManager = new ProjectXEDWeb.Models.DataManager();
-            IList<WBAAssessmentViewModel> dataSource = new List<WBAAssessmentViewModel>();
-            if (CurrentUser.IsAdmin(HttpContext))
-            {
-                dataSource = dataManager.WBAData.GetAllTraineeWBA();
-            }
-            else if (CurrentUser.IsAssessor(HttpContext))
-            {
-                dataSource = dataManager.WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext));
-            }
-
+            IList<WBAAssessmentViewModel> dataSource = ReviewedWBA();
             return BatchDataSource(dm, dataSource, dataSource.Count);
         }
 
         public ActionResult BatchUsersUpdate(List<WBAAssessmentViewModel> changed, List<WBAAssessmentViewModel> added, List<WBAAssessmentViewModel> deleted)
         {
             var dataManager = new ProjectXEDWeb.Models.DataManager();
-            // Admins write any assessment, assessors those of the trainees at their hospitals,
-            // others none.
+            // Only the assessments the user reviews are written; added ones must be for a trainee
+            // the user reviews, unless the user is an admin.
             bool admin = CurrentUser.IsAdmin(HttpContext);
-            IList<WBAAssessmentViewModel> reviewed = admin ? dataManager.WBAData.GetAllTraineeWBA()
-                : CurrentUser.IsAssessor(HttpContext) ? dataManager.WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext)) : new List<WBAAssessmentViewModel>();
+            IList<WBAAssessmentViewModel> reviewed = ReviewedWBA();
             //Insertion and updation of items in EF DataModel
             if (changed != null)
             {
@@ -284,15 +273,7 @@ namespace ProjectXEDWeb.Controllers
                 dataManager.WBAData.Add(added);
             }
 
-            IList<WBAAssessmentViewModel> dataSource = new List<WBAAssessmentViewModel>();
-            if (CurrentUser.IsAdmin(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetAllTraineeWBA();
-            }
-            else if (CurrentUser.IsAssessor(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext));
-            }
+            IList<WBAAssessmentViewModel> dataSource = ReviewedWBA();
 
             //returning updated datasource
             return Json(dataSource, JsonRequestBehavior.AllowGet);
@@ -303,15 +284,7 @@ namespace ProjectXEDWeb.Controllers
         {
             var excelExport = new ExcelExport();
             
-            IList<WBAAssessmentViewModel> dataSource = new List<WBAAssessmentViewModel>();
-            if (CurrentUser.IsAdmin(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetAllTraineeWBA();
-            }
-            else if (CurrentUser.IsAssessor(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext));
-            }
+            IList<WBAAssessmentViewModel> dataSource = ReviewedWBA();
             var gridProperty = ConvertGridObject(GridModel);
             excelExport.Export(gridProperty, dataSource, "Export.xlsx", Syncfusion.XlsIO.ExcelVersion.Excel2010, false, false, ExportTheme.FlatSaffron);
         }
@@ -320,17 +293,27 @@ namespace ProjectXEDWeb.Controllers
         public void ExportAssessorTraineesToPdf(string GridModel)
         {
             var pdfExport = new PdfExport();
-            IList<WBAAssessmentViewModel> dataSource = new List<WBAAssessmentViewModel>();
-            if (CurrentUser.IsAdmin(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetAllTraineeWBA();
-            }
-            else if (CurrentUser.IsAssessor(HttpContext))
-            {
-                dataSource = new ProjectXEDWeb.Models.DataManager().WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext));
-            }
+            IList<WBAAssessmentViewModel> dataSource = ReviewedWBA();
             var gridProperty = ConvertGridObject(GridModel);
             pdfExport.Export(gridProperty, dataSource, "Export.pdf", false, false, ExportTheme.FlatSaffron);
+        }
+
+        /// <summary>
+        /// The assessments the current user reviews: every one for an admin, those of the trainees
+        /// at their hospitals for an assessor, none for anyone else.
+        /// </summary>
+        private IList<WBAAssessmentViewModel> ReviewedWBA()
+        {
+            var dataManager = new ProjectXEDWeb.Models.DataManager();
+            if (CurrentUser.IsAdmin(HttpContext))
+            {
+                return dataManager.WBAData.GetAllTraineeWBA();
+            }
+            if (CurrentUser.IsAssessor(HttpContext))
+            {
+                return dataManager.WBAData.GetTraineeWBAByAssessor(CurrentUser.GetCurrentUserId(HttpContext));
+            }
+            return new List<WBAAssessmentViewModel>();
         }
     }
 
